@@ -65,7 +65,7 @@ namespace UnityEngine
 		/// <summary>Takes a template out of the scene, as a prefab is: not found, not updated.</summary>
 		public static GameObject Prefab(GameObject template)
 		{
-			template.prefab = true;
+			template.SetActiveSilently(true);
 			scene.Remove(template);
 			foreach (Transform child in template.transform) Prefab(child.gameObject);
 			return template;

@@ -63,7 +63,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool prefab;
 		bool active = true;
 		public string tag = "Untagged";
 		public int layer;
