@@ -122,12 +122,9 @@ public class OnlineHandler : MonoBehaviour {
 			if (!File.Exists (corpsePath))
 			{ 
 				using (FileStream fs = File.Create (corpsePath)) { 
-					for (byte i = 0; i < maxcorpses; i++) { 
-						fs.WriteByte (i); 
-					} 
 				} 
 			}
-			string[] lines = null;
+			string[] lines = File.ReadAllLines (corpsePath);
 			string[] alllines = new string[Mathf.Min(maxcorpses,lines.Length+1)]; 
 			int j = 0;
 			for(int i=Mathf.Max(0,lines.Length-99); i<lines.Length;i++)
@@ -136,6 +133,7 @@ public class OnlineHandler : MonoBehaviour {
 				j++;
 			}
 			alllines[alllines.Length-1]=""+RudeBear.Bear.transform.position.x+","+RudeBear.Bear.transform.position.y+","+playerName+","+message; 
+			File.WriteAllLines (corpsePath, alllines);
 		}
     }
     public IEnumerator GetCorpses()
@@ -214,6 +212,11 @@ public class OnlineHandler : MonoBehaviour {
                     }
                 }
                 string[] alllines = new string[x.Length];
+                for (int i = 0; i < x.Length; i++)
+                {
+                    alllines[i] = "" + x[i] + "," + y[i] + "," + names[i] + "," + messages[i];
+                }
+                System.IO.File.WriteAllLines(corpsePath, alllines);
 			}
 			else{
 				Debug.Log ("Failed to parse");
@@ -251,6 +254,7 @@ public class OnlineHandler : MonoBehaviour {
 				lines[i] = (Switches[i].trigger+","+Switches[i].triggered+","+Switches[i].playername); 
 				print (lines[i]); 
 			}
+			File.WriteAllLines (eventPath, lines);
 		}
 	}
     public IEnumerator GetEvent()
@@ -315,6 +319,7 @@ public class OnlineHandler : MonoBehaviour {
 				for(int i=0; i<ids.Length; i++) {
 					alllines[i] = "" + ids[i] + "," + switched[i] + "," + names[i]; 
 				} 
+				File.WriteAllLines (eventPath, alllines);
 			} else { 
 				Debug.Log ("Couldn't load stuff");
 			} 

@@ -128,13 +128,14 @@ namespace UnityEngine
 
 	public sealed class WWW
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
 		readonly Task task;
 		string body, failure;
 
 		public WWW(string url)
 		{
 			this.url = url;
+			HttpClient client = Client();
 			task = Task.Run(async () =>
 			{
 				try
@@ -152,12 +153,32 @@ namespace UnityEngine
 			});
 		}
 
+		/// <summary>A client for the proxy that http_proxy names at the time of the request (so a
+		/// setting made after start-up counts), or a direct one when none is set; an unreachable
+		/// server fails within seconds.</summary>
+		static HttpClient Client()
+		{
+			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY") ?? "";
+			lock (clients)
+			{
+				HttpClient client;
+				if (!clients.TryGetValue(proxy, out client))
+				{
+					SocketsHttpHandler handler = new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(2), UseProxy = proxy != "" };
+					if (proxy != "") handler.Proxy = new WebProxy(proxy);
+					client = clients[proxy] = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
+				}
+				return client;
+			}
+		}
+
 		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return isDone ? failure : null; } }
 		public string text { get { return isDone && body != null ? body : ""; } }
 
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+		/// <summary>Form encoding with lower-case hex and '+' for a space, as Unity's.</summary>
+		public static string EscapeURL(string s) { return System.Web.HttpUtility.UrlEncode(s); }
 	}
 
 	public static class Debug
