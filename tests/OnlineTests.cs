@@ -1,0 +1,133 @@
+// J25 corpses and J26 switch events: online against the stand-in server, offline through the files.
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests : EngineTest, IDisposable {
+	readonly string home = Directory.GetCurrentDirectory(), folder = Directory.CreateTempSubdirectory().FullName;
+	readonly GameServer.Server server = new GameServer.Server(0);
+
+	public OnlineTests() {
+		Directory.SetCurrentDirectory(folder);
+		server.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+	}
+
+	public new void Dispose() {
+		server.Stop();
+		Directory.SetCurrentDirectory(home);
+		Directory.Delete(folder, true);
+		base.Dispose();
+	}
+
+	/// <summary>A fresh run: the bear at (3, 4), torches for switches 5 and 6, a grafitti for 5, and
+	/// OnlineHandler on the camera with the BearCorpse prefab.</summary>
+	static Torch[] Run() {
+		EngineHost.Reset();
+		RudeBear.Bear = Make("Bear", new Vector3(3, 4, 0), typeof(RudeBear), typeof(BoxCollider2D)).GetComponent<RudeBear>();
+		GameObject corpse = Make("BearCorpse", Vector3.zero, typeof(Corpse), typeof(Rigidbody2D), typeof(SpriteRenderer));
+		corpse.rigidbody2D.isKinematic = true;
+		Make("Text", Vector3.zero, typeof(TextMesh)).transform.parent = corpse.transform;
+		corpse.SetActive(true);
+		EngineHost.Prefab(corpse);
+		Torch[] torches = new Torch[2];
+		for (int i = 0; i < 2; i++) {
+			GameObject torch = Make("Torch", Vector3.zero, typeof(Torch), typeof(Trigger), typeof(SpriteRenderer), typeof(BoxCollider2D));
+			torch.GetComponent<Trigger>().trigger = 5 + i;
+			torches[i] = torch.GetComponent<Torch>();
+			torches[i].lit = new Sprite();
+			torch.SetActive(true);
+		}
+		GameObject grafitti = Make("Grafitti", Vector3.zero, typeof(Grafitti), typeof(TextMesh), typeof(Renderer));
+		grafitti.GetComponent<Grafitti>().trigger = 5;
+		grafitti.SetActive(true);
+		GameObject camera = Make("Main Camera", Vector3.zero, typeof(OnlineHandler));
+		camera.GetComponent<OnlineHandler>().BearCorpse = corpse;
+		camera.SetActive(true);
+		return torches;
+	}
+
+	/// <summary>Runs frames, letting wall time pass for the requests, until every line is logged.</summary>
+	static void Until(params string[] lines) {
+		for (int i = 0; i < 500 && !lines.All(line => EngineHost.log.Contains("Log: " + line)); i++) {
+			EngineHost.Frame();
+			Thread.Sleep(10);
+		}
+		Assert.All(lines, line => Assert.Contains("Log: " + line, EngineHost.log));
+	}
+
+	static string Sha1(string text) {
+		return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+	}
+
+	static void AssertCorpses(params string[] messages) {
+		Corpse[] corpses = UnityEngine.Object.FindObjectsOfType(typeof(Corpse)) as Corpse[];
+		Assert.Equal(messages, corpses.Select(corpse => corpse.message));
+		Assert.All(corpses, corpse => Assert.Equal("Guest", corpse.name));
+		Assert.All(corpses, corpse => Assert.Equal(new Vector3(3, 4, 0), corpse.transform.position));
+	}
+
+	static void AssertSwitched(Torch[] torches, params bool[] switched) {
+		for (int i = 0; i < torches.Length; i++) {
+			Trigger trigger = torches[i].GetComponent<Trigger>();
+			Assert.Equal(switched[i], trigger.triggered && trigger.playername == "Guest" && torches[i].GetComponent<SpriteRenderer>().sprite == torches[i].lit);
+		}
+		Grafitti grafitti = UnityEngine.Object.FindObjectOfType(typeof(Grafitti)) as Grafitti;
+		Assert.Equal("Guest\nwas here", grafitti.GetComponent<TextMesh>().text);
+		Assert.True(grafitti.renderer.enabled);
+	}
+
+	[Fact]
+	public void CorpseAddedInOneRunIsSpawnedInTheNextOnlineThenFromTheFiles() {
+		Run();
+		Until("Getting Corpses");
+		OnlineHandler.Handler.StartCoroutine(OnlineHandler.Handler.AddCorpse("hi there"));
+		Until("Added corpse");
+		Assert.EndsWith("&hash=" + Sha1("34hi thereGuestYOUR_PRIVATE_KEY"), server.requests.Last());
+		Run();
+		Until("Getting Corpses");
+		AssertCorpses("hi there");
+		server.Stop();
+		Run();
+		Until("Failed to load from web.");
+		OnlineHandler.Handler.StartCoroutine(OnlineHandler.Handler.AddCorpse("bye"));
+		Until("Failed to add corpse on web");
+		Run();
+		Until("Failed to load from web.");
+		AssertCorpses("hi there", "bye");
+	}
+
+	[Fact]
+	public void SwitchSetByATorchIsActivatedInTheNextRunOnlineThenFromTheFiles() {
+		Torch[] torches = Run();
+		Until("Getting Events");
+		EngineHost.Trigger(torches[0].gameObject, RudeBear.Bear.gameObject, "Enter");
+		Until("Events Saved");
+		torches = Run();
+		Until("Getting Events");
+		AssertSwitched(torches, true, false);
+		server.Stop();
+		torches = Run();
+		Until("Couldn't connect");
+		EngineHost.Trigger(torches[1].gameObject, RudeBear.Bear.gameObject, "Enter");
+		Until("Event Save Error");
+		torches = Run();
+		Until("Couldn't connect");
+		AssertSwitched(torches, true, true);
+	}
+
+	[Fact]
+	public void ABadNumberInAReplyLoadsNothing() {
+		server.Answer("/addcorpse.php?x=3&y=four&msg=m&name=n&hash=" + Sha1("3fourmnYOUR_PRIVATE_KEY"));
+		server.Answer("/addevent.php?switch=5&switched=yes&name=n&hash=" + Sha1("5yesnYOUR_PRIVATE_KEY"));
+		Torch[] torches = Run();
+		Until("Failed to parse", "Couldn't load stuff");
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Corpse)));
+		Assert.False(torches[0].GetComponent<Trigger>().triggered);
+	}
+}
