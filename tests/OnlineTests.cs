@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 public class OnlineTests : EngineTest, IDisposable {
-	readonly string home = Directory.GetCurrentDirectory(), folder = Directory.CreateTempSubdirectory().FullName;
+	readonly string home = Directory.GetCurrentDirectory(), folder = Directory.CreateTempSubdirectory().FullName, proxy = Environment.GetEnvironmentVariable("http_proxy");
 	readonly GameServer.Server server = new GameServer.Server(0);
 
 	public OnlineTests() {
@@ -22,6 +22,7 @@ public class OnlineTests : EngineTest, IDisposable {
 		server.Stop();
 		Directory.SetCurrentDirectory(home);
 		Directory.Delete(folder, true);
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
 		base.Dispose();
 	}
 
