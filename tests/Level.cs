@@ -10,6 +10,8 @@ public abstract class EngineTest : IDisposable {
 		EngineHost.Reset();
 		EngineHost.echo = false;
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+		// Web requests go to a closed loopback port unless a test starts the stand-in server.
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 	}
 
 	public void Dispose() {
