@@ -23,6 +23,8 @@ public class Corpse : MonoBehaviour
     
     public void pulseon()
     {
+        pulsing = true;
+        pulsetime = Time.time;
     }
     
     void OnCollisionEnter2D(Collision2D Hit)

@@ -44,6 +44,10 @@ public class TextEntry : MonoBehaviour {
 	}
 	
 	public void Go(int type) {
+		Entering = type;
+		Temp = new StringBuilder(type == 1 ? PlayerPrefs.GetString("lastname", "_") : "_");
+		Text.text = Temp.ToString();
+		RenderText(type > 0);
 		initialpress=false;
         backspacepossible = true;
 	}
