@@ -1,0 +1,187 @@
+// J14 Entry, J27 name and message entry, J28 Corpse, on the level that example/Level.cs builds.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+
+public class EntryTests : EngineTest, IDisposable {
+	// The web requests go to a loopback listener through http_proxy; it records each request line
+	// and closes the connection, so nothing leaves the machine.
+	static readonly ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
+	static readonly TcpListener listener = Listen();
+	readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
+
+	public EntryTests() {
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+	}
+
+	public new void Dispose() {
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		base.Dispose();
+	}
+
+	static TcpListener Listen() {
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		Task.Run(() => {
+			while (true) {
+				using (TcpClient client = server.AcceptTcpClient()) {
+					requests.Enqueue(new StreamReader(client.GetStream()).ReadLine());
+				}
+			}
+		});
+		return server;
+	}
+
+	Level level;
+	TextMesh Message { get { return Child(level.Camera, "Message").GetComponent<TextMesh>(); } }
+
+	static GameObject Child(GameObject parent, string name) {
+		foreach (Transform child in parent.transform) {
+			if (child.name == name) {
+				return child.gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The level after a second of play, then the bear killed by a "Death" trigger.</summary>
+	void Dead() {
+		level = new Level();
+		GameObject spike = Level.Make("Spike", level.Bear.transform.position, typeof(BoxCollider2D));
+		spike.tag = "Death";
+		spike.collider2D.isTrigger = true;
+		level.Activate(spike);
+		level.Run(1);
+		Assert.False(Message.renderer.enabled);
+		EngineHost.Trigger(level.Bear, spike, "Enter");
+		level.Step();
+	}
+
+	void Type(string text) {
+		foreach (char c in text) {
+			EngineHost.Type("" + c);
+			level.Step();
+		}
+	}
+
+	void Press(KeyCode key) {
+		EngineHost.SetKey(key, true);
+		level.Step();
+		EngineHost.SetKey(key, false);
+		level.Step();
+	}
+
+	[Fact]
+	public void DeathTakesTheNameAndSavesIt() {
+		Dead();
+		Assert.True(Message.renderer.enabled);
+		Assert.True(Child(level.Camera, "Enter").renderer.enabled);
+		Assert.Equal("_", Message.text);
+		Type("Bo b");
+		Assert.Equal("Bo b", Message.text);
+		Press(KeyCode.Return);
+		Assert.False(Message.renderer.enabled);
+		Assert.Equal("Bo b", level.Camera.GetComponent<OnlineHandler>().playerName);
+		Assert.Equal("Bo b", PlayerPrefs.GetString("lastname"));
+		Assert.True(level.Bear.GetComponent<RudeBear>().inputallowed);
+	}
+
+	[Fact]
+	public void TheSavedNameIsThePlaceholderAndTheFirstKeyClearsIt() {
+		Dead();
+		Press(KeyCode.Return);
+		Assert.True(Message.renderer.enabled);
+		Assert.Equal("_", Message.text);
+		PlayerPrefs.SetString("lastname", "Bob");
+		TextEntry.textentry.Go(1);
+		Assert.Equal("Bob", Message.text);
+		Type("x");
+		Assert.Equal("x", Message.text);
+	}
+
+	[Fact]
+	public void NameTakesEightAndMessageTwentyFiveOfLettersDigitsUnderscoreAndSpace() {
+		Dead();
+		Type("ab!c_1 ?defgh");
+		Assert.Equal("abc_1 de", Message.text);
+		TextEntry.textentry.Go(2);
+		Type("0123456789abcdefghijklmnopqrstuvwxyz");
+		Assert.Equal("0123456789abcdefghijklmno", Message.text);
+	}
+
+	[Fact]
+	public void HeldBackspaceDeletesThenRepeats() {
+		Dead();
+		Type("abcdefg");
+		EngineHost.SetKey(KeyCode.Backspace, true);
+		level.Step();
+		Assert.Equal("abcdef", Message.text);
+		level.Step();
+		level.Step();
+		Assert.Equal("abcdef", Message.text);
+		level.Run(1);
+		Assert.Equal("", Message.text);
+	}
+
+	[Fact]
+	public void MessageReturnAddsTheCorpseAndFadesIn() {
+		level = new Level();
+		level.Activate();
+		level.Run(2);
+		Assert.False(level.Fader.guiTexture.enabled);
+		TextEntry.textentry.Go(2);
+		Press(KeyCode.Return);
+		Assert.True(Message.renderer.enabled);
+		Type("hi");
+		EngineHost.SetKey(KeyCode.Return, true);
+		level.Step();
+		Assert.False(Message.renderer.enabled);
+		Assert.True(level.Fader.guiTexture.enabled);
+		Assert.True(SpinWait.SpinUntil(() => Array.Exists(requests.ToArray(), r => r.Contains("addcorpse.php?") && r.Contains("&msg=hi&name=Guest")), 5000));
+	}
+
+	[Fact]
+	public void UpInsideAnEntryLoadsItsLevel() {
+		level = new Level();
+		GameObject door = Level.Make("Entry", level.Bear.transform.position, typeof(BoxCollider2D), typeof(Entry));
+		door.collider2D.isTrigger = true;
+		door.GetComponent<Entry>().level = "Crypt";
+		level.Activate(door);
+		level.Step();
+		EngineHost.Trigger(level.Bear, door, "Stay");
+		Assert.Null(Application.requestedLevel);
+		EngineHost.SetAxis("Vertical", 1);
+		EngineHost.Trigger(level.Bear, door, "Stay");
+		Assert.Equal("Crypt", Application.requestedLevel);
+	}
+
+	[Fact]
+	public void PulsingCorpseShowsItsMessageTintsAndFreesTheCamera() {
+		level = new Level();
+		level.Activate();
+		level.Step();
+		GameObject prefab = level.Camera.GetComponent<OnlineHandler>().BearCorpse;
+		GameObject corpse = (GameObject)UnityEngine.Object.Instantiate(prefab, level.Bear.transform.position, Quaternion.identity);
+		Corpse body = corpse.GetComponent<Corpse>();
+		body.message = "hello";
+		level.Run(0.2f);
+		TextMesh text = Child(corpse, "Text").GetComponent<TextMesh>();
+		Assert.False(text.renderer.enabled);
+		Assert.Equal(Color.white, corpse.renderer.material.color);
+		body.pulseon();
+		level.Run(0.2f);
+		Assert.Equal("hello", text.text);
+		Assert.True(text.renderer.enabled);
+		Assert.NotEqual(Color.white, corpse.renderer.material.color);
+		level.Camera.GetComponent<Camerapan>().lockedon = 1;
+		UnityEngine.Object.Destroy(corpse);
+		level.Step();
+		Assert.Equal(0, level.Camera.GetComponent<Camerapan>().lockedon);
+	}
+}
