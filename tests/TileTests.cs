@@ -7,7 +7,6 @@ using Xunit;
 public class TileTests : EngineTest {
 	const float tile = 2.5f;
 	readonly List<GameObject> scene = new List<GameObject>();
-	readonly Dictionary<string, Sprite[]> sprites = new Dictionary<string, Sprite[]>();
 
 	GameObject Tile(string walltype, float column, float row) {
 		GameObject go = Make(walltype, new Vector3(column * tile, row * tile, 0), typeof(SpriteRenderer), typeof(Snap));
@@ -19,10 +18,8 @@ public class TileTests : EngineTest {
 	/// <summary>A Tiler whose sprite arrays each hold one sprite named after the array.</summary>
 	Tiler MakeTiler() {
 		Tiler tiler = Make("tiler", Vector3.zero, typeof(Tiler)).GetComponent<Tiler>();
-		foreach (string array in new string[] { "chunk", "floortiles", "walltiles", "BL", "BR", "B", "anytile" }) {
-			sprites[array] = new Sprite[] { new Sprite { name = array } };
-			typeof(Tiler).GetField(array).SetValue(tiler, sprites[array]);
-		}
+		foreach (string array in new string[] { "chunk", "floortiles", "walltiles", "BL", "BR", "B", "anytile" })
+			typeof(Tiler).GetField(array).SetValue(tiler, new Sprite[] { new Sprite { name = array } });
 		scene.Add(tiler.gameObject);
 		return tiler;
 	}
@@ -79,7 +76,7 @@ public class TileTests : EngineTest {
 		GameObject background = Make("background", Vector3.zero, typeof(SpriteRenderer), typeof(BackgroundSnap));
 		GameObject trap = Make("trap", Vector3.zero, typeof(Rigidbody2D), typeof(SnapTrap));
 		trap.GetComponent<SnapTrap>().angularvelocity = 90;
-		scene.AddRange(new GameObject[] { background, trap });
+		scene.AddRange(new GameObject[] { background, trap, Make("trap without body", Vector3.zero, typeof(SnapTrap)) });
 		Play();
 
 		Assert.Equal(new object[] { 60, 1, 1f }, new object[] { Application.targetFrameRate, QualitySettings.vSyncCount, Time.timeScale });
@@ -156,11 +153,11 @@ public class TileTests : EngineTest {
 		GameObject[] down = { Tile("spikedown", 0, 8), Tile("spikedown", 1, 8) };
 		Play();
 
-		List<BoxCollider2D> boxes = new List<BoxCollider2D> {
+		foreach (BoxCollider2D box in new BoxCollider2D[] {
 			Box("SL0,0", 0.9f, 1.25f, 0.7f, 1.5f * tile, "spikes", left[0], left[1]),
 			Box("SL0,1", 0.9f, 10, 0.7f, tile / 2, "spikes", left[2]),
 			Box("SR0,0", 19.1f, 0, 0.7f, tile / 2, "spikes", right),
-			Box("SD0,0", 1.25f, 20.9f, 1.5f * tile, 0.7f, "spikes", down) };
-		foreach (BoxCollider2D box in boxes) Assert.True(box.isTrigger && box.tag == "Death", box.name);
+			Box("SD0,0", 1.25f, 20.9f, 1.5f * tile, 0.7f, "spikes", down) })
+			Assert.True(box.isTrigger && box.tag == "Death", box.name);
 	}
 }
