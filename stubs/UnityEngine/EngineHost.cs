@@ -312,6 +312,20 @@ namespace UnityEngine
 						f.SetValue(to, Remap(f.GetValue(from), map));
 		}
 
+		/// <summary>A script's serialized strings, arrays and lists start empty rather than null, as
+		/// Unity's serializer leaves them.</summary>
+		internal static void SerializedDefaults(Object script)
+		{
+			for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(script) != null) continue;
+					if (f.FieldType == typeof(string)) f.SetValue(script, "");
+					else if (f.FieldType.IsArray) f.SetValue(script, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(f.FieldType));
+				}
+		}
+
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;

@@ -97,6 +97,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) EngineHost.SerializedDefaults(c);
 			c.gameObject = this;
 			components.Add(c);
 			if (activeInHierarchy) EngineHost.Awake(c);
