@@ -1,0 +1,116 @@
+// J15-J19 and J30-J31: altars, pickups, the title screen, the easter egg, crystals, music, effects.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ProgressTests : EngineTest, IDisposable {
+	readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
+
+	// The online handler's and the title's requests go to a closed loopback port.
+	public ProgressTests() { Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9"); }
+
+	public new void Dispose() {
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		System.IO.File.AppendAllLines("/tmp/progress-errors.txt", EngineHost.log.FindAll(l => l.StartsWith("Error")));
+		base.Dispose();
+	}
+
+	/// <summary>The level woken with the extras, and one frame run.</summary>
+	static Level Play(bool intro, params GameObject[] extras) {
+		Level level = new Level(intro);
+		level.Activate(extras);
+		level.Step();
+		return level;
+	}
+
+	/// <summary>An object with a trigger box and the given script.</summary>
+	static GameObject Zone(string name, Vector3 position, params Type[] components) {
+		GameObject go = Level.Make(name, position, components);
+		go.AddComponent<BoxCollider2D>().isTrigger = true;
+		return go;
+	}
+
+	static GameObject Altar(int index, float x) {
+		GameObject shrine = Level.Make("Shrine", new Vector3(x, 200, 0), typeof(SpriteRenderer));
+		Altar altar = Level.Child(shrine, "Altar", Vector3.zero, typeof(BoxCollider2D), typeof(Altar)).GetComponent<Altar>();
+		altar.index = index;
+		altar.Lit = lit;
+		return shrine;
+	}
+	static readonly Sprite lit = new Sprite();
+
+	[Fact]
+	public void AltarIsLitAndTheBearResumesAtTheHighest() {
+		GameObject[] altars = { Altar(2, 10), Altar(5, 20) };
+		Level level = Play(true, altars);
+		EngineHost.Trigger(level.Bear, altars[1].transform.GetChild(0).gameObject, "Enter");
+		Assert.Equal(1, PlayerPrefs.GetInt("5"));
+		Assert.Equal(lit, altars[1].GetComponent<SpriteRenderer>().sprite);
+		EngineHost.Reset();
+		altars = new GameObject[] { Altar(2, 10), Altar(5, 20) };
+		level = new Level(true);
+		level.Activate(altars);
+		Assert.Equal(new Vector3(20, 200.3f, 0), level.Bear.transform.position);
+		level.Step();
+		Assert.Null(altars[0].GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(lit, altars[1].GetComponent<SpriteRenderer>().sprite);
+	}
+
+	/// <summary>Powerups 0, 1 and 2, the whip with its blade 5 above, and a GermanFlip object.</summary>
+	static GameObject[] Pickups() {
+		GameObject[] all = new GameObject[5];
+		for (int i = 0; i < 3; i++) {
+			all[i] = Zone("Powerup", new Vector3(10 * i, 0, 0), typeof(Powerup));
+			all[i].GetComponent<Powerup>().powerup = i;
+			all[i].GetComponent<Powerup>().sound = new AudioClip();
+		}
+		all[3] = Zone("Whip", Vector3.zero, typeof(LineRenderer), typeof(GermanWhip));
+		GermanWhip whip = all[3].GetComponent<GermanWhip>();
+		whip.Germanwhip = new AudioClip();
+		whip.Winrar = new Material();
+		whip.axe = new Sprite();
+		Level.Child(all[3], "Blade", new Vector3(0, 5, 0), typeof(SpriteRenderer));
+		all[4] = Level.Make("Flip", Vector3.zero, typeof(GermanFlip));
+		return all;
+	}
+
+	[Fact]
+	public void PickupsGivePowersOnce() {
+		GameObject[] pickups = Pickups();
+		Level level = Play(true, pickups);
+		Vector3[] arc = pickups[3].GetComponent<LineRenderer>().positions;
+		Assert.Equal(20, arc.Length);
+		Assert.Equal(new Vector3(-5.4f, 0, 0), arc[0]);
+		Assert.Equal(2f, pickups[3].transform.rotation.eulerAngles.z, 3);
+		Assert.Equal(new Vector3(0, 5, 0), pickups[3].transform.GetChild(0).position);
+		RudeBear bear = level.Bear.GetComponent<RudeBear>();
+		Assert.False(bear.gotflame || bear.gotboots || bear.gotlightning || bear.gotwhip);
+		for (int i = 0; i < 8; i++) {
+			EngineHost.Trigger(level.Bear, pickups[i / 2], "Enter");
+		}
+		Assert.True(bear.gotflame && bear.gotboots && bear.gotlightning && bear.gotwhip);
+		Assert.Equal(4, level.Camera.audio.played.Count);
+		level.Step();
+		Assert.True(pickups[0] != null);
+		level.Run(0.1f);
+		Assert.True(pickups[0] == null && pickups[3] == null && pickups[4] != null);
+	}
+
+	[Fact]
+	public void PrefGMovesLightningAndRemovesTheWhipAndPrefWPaintsIt() {
+		PlayerPrefs.SetInt("W", 1);
+		GameObject[] pickups = Pickups();
+		Play(false, pickups);
+		Assert.Equal(pickups[3].GetComponent<GermanWhip>().Winrar, pickups[3].renderer.material);
+		GameObject blade = pickups[3].transform.GetChild(0).gameObject;
+		Assert.Equal(pickups[3].GetComponent<GermanWhip>().axe, blade.GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(new Color32(255, 82, 193, 255), (Color32)blade.renderer.material.color);
+		EngineHost.Reset();
+		PlayerPrefs.SetInt("G", 1);
+		pickups = Pickups();
+		Play(false, pickups);
+		Assert.Equal(new Vector3(34.67168f, 23.17896f, 1.044922f), pickups[2].transform.position);
+		Assert.Equal(new Vector3(10, 0, 0), pickups[1].transform.position);
+		Assert.True(pickups[3] == null && pickups[4] == null);
+	}
+}
