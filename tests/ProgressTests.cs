@@ -113,4 +113,65 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.Equal(new Vector3(10, 0, 0), pickups[1].transform.position);
 		Assert.True(pickups[3] == null && pickups[4] == null);
 	}
+
+	/// <summary>The title: texts of type 0 and 2 and buttons of type 0 and 2 at the viewport centre;
+	/// at 60 frames a second the second frame is the first with a fixed step.</summary>
+	static GameObject[] Title() {
+		GameObject[] all = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			all[i] = Level.Make("Title", new Vector3(0.5f, 0.5f, 0), typeof(GUIText), typeof(GUITexture), typeof(Resizetext));
+			all[i].GetComponent<Resizetext>().type = i % 2 * 2;
+			all[i].GetComponent<Resizetext>().tex = i > 1;
+			all[i].SetActive(true);
+		}
+		EngineHost.Frame();
+		EngineHost.Frame();
+		return all;
+	}
+
+	[Fact]
+	public void TitleSizesTextCountsTheVisitAndStartsTheGame() {
+		GameObject[] title = Title();
+		string id = PlayerPrefs.GetString("n");
+		Assert.Matches("^[0-9]{10}$", id);
+		Assert.Equal(48, title[0].guiText.fontSize);
+		Assert.True(title[1] == null);
+		EngineHost.Reset();
+		PlayerPrefs.SetInt("W", 1);
+		PlayerPrefs.SetInt("C", 1);
+		title = Title();
+		Assert.Equal(id, PlayerPrefs.GetString("n"));
+		Assert.Equal("AND MY AXE", title[0].guiText.text);
+		Assert.True(title[1] != null);
+		PlayerPrefs.SetInt("4", 1);
+		EngineHost.Click(new Vector3(640, 340, 0));
+		EngineHost.Frame();
+		Assert.Equal("1", Application.requestedLevel);
+		Assert.Equal(0, PlayerPrefs.GetInt("4"));
+	}
+
+	[Fact]
+	public void TitleButtonsHitTheirInsetAndSetG() {
+		GameObject[] title = Title();
+		title[3].SetActive(false);
+		PlayerPrefs.SetInt("G", 1);
+		for (int i = 0; i < 9; i++) {
+			PlayerPrefs.SetInt("" + i, 1);
+		}
+		EngineHost.Click(new Vector3(319, 340, 0));
+		EngineHost.Frame();
+		EngineHost.Click(new Vector3(640, 389, 0));
+		EngineHost.Frame();
+		Assert.Null(Application.requestedLevel);
+		EngineHost.Click(new Vector3(321, 332, 0));
+		EngineHost.Frame();
+		Assert.Equal("1", Application.requestedLevel);
+		Assert.Equal(0, PlayerPrefs.GetInt("G"));
+		Assert.Equal(0, PlayerPrefs.GetInt("8"));
+		title[2].SetActive(false);
+		title[3].SetActive(true);
+		EngineHost.Click(new Vector3(959, 388, 0));
+		EngineHost.Frame();
+		Assert.Equal(1, PlayerPrefs.GetInt("G"));
+	}
 }
