@@ -174,4 +174,42 @@ public class ProgressTests : EngineTest, IDisposable {
 		EngineHost.Frame();
 		Assert.Equal(1, PlayerPrefs.GetInt("G"));
 	}
+
+	/// <summary>The easter egg with count enemies of 1 hp as its conditions, in the level.</summary>
+	static GameObject[] Egg(int count) {
+		GameObject[] all = new GameObject[count + 1];
+		all[0] = Level.Make("Egg", Vector3.zero, typeof(SpriteRenderer), typeof(EasterEgg));
+		all[0].GetComponent<EasterEgg>().conditions = new GameObject[count];
+		for (int i = 1; i <= count; i++) {
+			all[i] = all[0].GetComponent<EasterEgg>().conditions[i - 1] = Level.Make("Baddy", new Vector3(i, 0, 0), typeof(Baddy));
+			all[i].GetComponent<Baddy>().maxhp = 1;
+			all[i].GetComponent<Baddy>().explosion = EngineHost.Prefab(new GameObject("explosion"));
+		}
+		Play(false, all);
+		return all;
+	}
+
+	[Fact]
+	public void EasterEggFadesInWhenTheLastConditionDies() {
+		GameObject[] egg = Egg(3);
+		SpriteRenderer sprite = egg[0].GetComponent<SpriteRenderer>();
+		for (int i = 1; i <= 3; i++) {
+			Assert.Equal(0f, sprite.color.a);
+			egg[i].GetComponent<Baddy>().Hit();
+			EngineHost.Run(0.1f);
+		}
+		Assert.InRange(sprite.color.a, 0.01f, 0.98f);
+		EngineHost.Run(2);
+		Assert.Equal(1f, sprite.color.a);
+	}
+
+	[Fact]
+	public void EasterEggMissesConditionsDyingInTheSameFrame() {
+		GameObject[] egg = Egg(2);
+		egg[1].GetComponent<Baddy>().Hit();
+		egg[2].GetComponent<Baddy>().Hit();
+		EngineHost.Run(2);
+		Assert.True(egg[2] == null);
+		Assert.Equal(0f, egg[0].GetComponent<SpriteRenderer>().color.a);
+	}
 }
