@@ -23,6 +23,7 @@ public class AudioZone : MonoBehaviour {
     void OnTriggerEnter2D(Collider2D Hit) {
         if (!onetime || !done)
             if (Hit.gameObject == RudeBear.Bear.gameObject) {
+                done = true;
                 if (Song != null) {
                     if (Camera.main.GetComponent<AudioSource>().clip != Song) {
                         Camera.main.GetComponent<AudioSource>().clip = Song;

@@ -11,7 +11,6 @@ public class ProgressTests : EngineTest, IDisposable {
 
 	public new void Dispose() {
 		Environment.SetEnvironmentVariable("http_proxy", proxy);
-		System.IO.File.AppendAllLines("/tmp/progress-errors.txt", EngineHost.log.FindAll(l => l.StartsWith("Error")));
 		base.Dispose();
 	}
 
@@ -211,5 +210,142 @@ public class ProgressTests : EngineTest, IDisposable {
 		EngineHost.Run(2);
 		Assert.True(egg[2] == null);
 		Assert.Equal(0f, egg[0].GetComponent<SpriteRenderer>().color.a);
+	}
+
+	/// <summary>Crystals 1 (up right of the bear) and 2, and their holders to the left (effect 0).</summary>
+	static Level Crystals(out GameObject[] all) {
+		all = new GameObject[4];
+		for (int i = 0; i < 4; i += 2) {
+			all[i] = Zone("Crystal", new Vector3(35, 201 + i, 0), typeof(Rigidbody2D), typeof(Crystal));
+			all[i].rigidbody2D.gravityScale = 0;
+			all[i + 1] = Zone("Holder", new Vector3(20 - i, 199.25f, 0), typeof(CrystalHolder));
+			all[i].GetComponent<Crystal>().id = all[i + 1].GetComponent<CrystalHolder>().id = 1 + i / 2;
+		}
+		return Play(false, all);
+	}
+
+	/// <summary>Frames until time runs again after a turn: the turn's angle.</summary>
+	static float Turn(Level level) {
+		do {
+			level.Step();
+		} while (Time.timeScale == 0);
+		Assert.Equal(level.Camera.transform.rotation, level.Bear.transform.rotation);
+		Assert.Equal(level.Camera.transform.rotation, level.Fairy.transform.rotation);
+		return level.Camera.transform.rotation.eulerAngles.z;
+	}
+
+	/// <summary>The bear enters the holder; frames until it takes its crystal or time stops.</summary>
+	static void Home(Level level, GameObject[] crystals, int i) {
+		EngineHost.Trigger(level.Bear, crystals[i + 1], "Enter");
+		for (int frame = 0; frame < 60 && Time.timeScale > 0 && !crystals[i + 1].GetComponent<CrystalHolder>().activated; frame++) {
+			level.Step();
+		}
+		Assert.True(crystals[i + 1].GetComponent<CrystalHolder>().activated);
+		Assert.InRange(Socket(crystals, i), 0, 0.3f);
+	}
+
+	static float Socket(GameObject[] crystals, int i) {
+		return Vector3.Distance(crystals[i].transform.position, crystals[i + 1].transform.position + new Vector3(0, 2.7f, 0));
+	}
+
+	[Fact]
+	public void CrystalFollowsFlipsGoesHomeAndTurnsBack() {
+		GameObject[] crystals;
+		Level level = Crystals(out crystals);
+		crystals[3].SendMessage("ActivateTrigger");
+		EngineHost.Trigger(level.Bear, crystals[0], "Enter");
+		level.Run(3);
+		Assert.InRange(Vector3.Distance(crystals[0].transform.position, level.Bear.transform.position), 1, 4);
+		Assert.InRange(Socket(crystals, 2), 0, 0.3f);
+		EngineHost.SetAxis("X", 1);
+		level.Step();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(RudeBear.Bear.invert && Fairy.fairy.invert && Physics2D.gravity.y > 0);
+		Assert.Equal(180f, Turn(level));
+		EngineHost.SetAxis("X", 0);
+		Home(level, crystals, 0);
+		Assert.False(RudeBear.Bear.invert || Fairy.fairy.invert || Physics2D.gravity.y > 0);
+		Assert.Equal(0f, Turn(level));
+	}
+
+	[Fact]
+	public void CrystalTurnsBackOnlyWhenTheLastHolderTakesACrystal() {
+		GameObject[] crystals;
+		Level level = Crystals(out crystals);
+		EngineHost.Trigger(level.Bear, crystals[0], "Enter");
+		EngineHost.Trigger(level.Bear, crystals[2], "Enter");
+		EngineHost.SetAxis("X", 1);
+		Assert.Equal(180f, Turn(level));
+		Home(level, crystals, 0);
+		Assert.True(Time.timeScale == 1 && RudeBear.Bear.invert);
+		Home(level, crystals, 2);
+		Assert.Equal(0f, Turn(level));
+	}
+
+	[Fact]
+	public void AudioZoneChangesTheMusic() {
+		AudioClip song = new AudioClip();
+		GameObject[] zones = { Zone("Zone", Vector3.zero, typeof(AudioZone), typeof(SpriteRenderer)), Zone("Zone", Vector3.zero, typeof(AudioZone)) };
+		zones[0].GetComponent<AudioZone>().Song = song;
+		zones[0].GetComponent<AudioZone>().disappear = true;
+		zones[1].GetComponent<AudioZone>().onetime = true;
+		Level level = Play(false, zones);
+		AudioSource music = level.Camera.audio;
+		Assert.False(zones[0].renderer.enabled);
+		EngineHost.Trigger(level.Bear, zones[0], "Enter");
+		EngineHost.Trigger(level.Bear, zones[0], "Enter");
+		Assert.True(music.isPlaying && music.clip == song && music.played.Count == 1);
+		EngineHost.Trigger(level.Bear, zones[1], "Enter");
+		Assert.False(music.isPlaying);
+		music.Play();
+		EngineHost.Trigger(level.Bear, zones[1], "Enter");
+		Assert.True(music.isPlaying);
+	}
+
+	[Fact]
+	public void SwagcamTurnsRedNearACountingBaddy() {
+		Level level = new Level();
+		GameObject danger = Level.Child(level.Camera, "Danger", Vector3.zero, typeof(AudioSource), typeof(SoundsAKASWAGCAM));
+		SoundsAKASWAGCAM swag = danger.GetComponent<SoundsAKASWAGCAM>();
+		swag.redalertsprite = new Material();
+		swag.redalerttile = new Material();
+		danger.audio.volume = 0;
+		GameObject baddy = Level.Make("Baddy", new Vector3(40, 200, 0), typeof(Baddy));
+		level.Activate(baddy);
+		level.Run(2);
+		Assert.InRange(danger.audio.volume, 0.79f, 0.8f);
+		Assert.InRange(level.Camera.audio.volume, 0, 0.01f);
+		Color32 red = swag.redalerttile.color;
+		Assert.True(red.r > 137 && red.g < 171);
+		baddy.GetComponent<Baddy>().doesntcount = true;
+		level.Run(2);
+		Assert.InRange(level.Camera.audio.volume, 0.79f, 0.8f);
+		Assert.True(((Color32)swag.redalerttile.color).r < red.r);
+	}
+
+	[Fact]
+	public void EffectsBuildTheirLooks() {
+		Material shared = new Material();
+		GameObject[] effects = { Level.Make("Bubble", Vector3.zero, typeof(MeshFilter), typeof(LineRenderer), typeof(SpeechBubble)),
+			Level.Make("Text", Vector3.zero, typeof(TextMesh), typeof(Renderer), typeof(TextMeshNormals)),
+			Level.Make("Bolt", Vector3.zero, typeof(Renderer), typeof(LightningBolt)), Level.Make("Bolt", Vector3.zero, typeof(Renderer), typeof(LightningBolt)),
+			Level.Make("Grafitti", Vector3.zero, typeof(TextMesh), typeof(Renderer), typeof(Grafitti)) };
+		effects[1].GetComponent<TextMesh>().font = new Font { material = new Material { mainTexture = new Texture() } };
+		effects[2].renderer.sharedMaterial = effects[3].renderer.sharedMaterial = shared;
+		effects[4].GetComponent<Grafitti>().trigger = 7;
+		foreach (GameObject effect in effects) {
+			effect.SetActive(true);
+		}
+		EngineHost.Frame();
+		Mesh mesh = effects[0].GetComponent<MeshFilter>().mesh;
+		Assert.Equal(408, mesh.vertices.Length);
+		Assert.Equal(3 * 406, mesh.triangles.Length);
+		Assert.Equal(401, effects[0].GetComponent<LineRenderer>().positions.Length);
+		Assert.Equal(effects[1].GetComponent<TextMesh>().font.material.mainTexture, effects[1].renderer.material.mainTexture);
+		Assert.NotEqual(effects[2].renderer.material.GetFloat("_StartSeed"), effects[3].renderer.material.GetFloat("_StartSeed"));
+		Assert.Equal(0f, shared.GetFloat("_StartSeed"));
+		Assert.False(effects[4].renderer.enabled);
+		Assert.Equal("&Grafitti7", effects[4].name);
+		Assert.DoesNotContain(EngineHost.log, line => line.StartsWith("Error"));
 	}
 }
