@@ -82,7 +82,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.True(arc.Length == 20 && arc[0] == new Vector3(-5.4f, 0, 0) && blade.transform.position == new Vector3(0, 5, 0));
 		Assert.True(whip.renderer.sharedMaterial == whip.Winrar && blade.sprite == whip.axe && blade.material.color == new Color32(255, 82, 193, 255));
 		Assert.Equal(2f, whip.transform.rotation.eulerAngles.z, 3);
-		RudeBear bear = level.Bear.GetComponent<RudeBear>();
+		RudeBear bear = RudeBear.Bear;
 		Assert.False(bear.gotflame || bear.gotboots || bear.gotlightning || bear.gotwhip);
 		for (int i = 0; i < 8; i++) {
 			EngineHost.Trigger(level.Bear, pickups[i / 2], "Enter");
@@ -100,7 +100,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.True(pickups[1].transform.position.x == 10 && pickups[3] == null && pickups[4] == null);
 	}
 
-	// Texts of type 0 and 2, then buttons of type 0 and 2; at 60 fps frame 2 has the first fixed step.
+	// Texts of type 0 and 2, then buttons; at 60 fps frame 2 has the first fixed step.
 	static GameObject[] Title() {
 		GameObject[] all = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
@@ -185,7 +185,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.True(egg[2] == null && egg[0].GetComponent<SpriteRenderer>().color.a == 0);
 	}
 
-	// Crystals 1, 2, 3 and their holders (effect 0); the bear enters holder i + 1 and crystal i flies home.
+	// Crystals 1 to 3 and their holders (effect 0); Home: crystal i flies to holder i + 1.
 	static Level Crystals(out GameObject[] all) {
 		all = new GameObject[6];
 		for (int i = 0; i < 6; i += 2) {
@@ -198,11 +198,12 @@ public class ProgressTests : EngineTest, IDisposable {
 	}
 
 	static void Home(Level level, GameObject[] crystals, int i) {
-		EngineHost.Trigger(level.Bear, crystals[i + 1], "Enter");
-		for (int frame = 0; frame < 60 && Time.timeScale > 0 && !crystals[i + 1].GetComponent<CrystalHolder>().activated; frame++) {
+		CrystalHolder holder = crystals[i + 1].GetComponent<CrystalHolder>();
+		EngineHost.Trigger(level.Bear, holder.gameObject, "Enter");
+		for (int frame = 0; frame < 60 && Time.timeScale > 0 && !holder.activated; frame++) {
 			level.Step();
 		}
-		Assert.True(crystals[i + 1].GetComponent<CrystalHolder>().activated);
+		Assert.True(holder.activated);
 		Assert.InRange(Vector3.Distance(crystals[i].transform.position, crystals[i + 1].transform.position + new Vector3(0, 2.7f, 0)), 0, 0.3f);
 	}
 
