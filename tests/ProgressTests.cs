@@ -185,7 +185,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.True(egg[2] == null && egg[0].GetComponent<SpriteRenderer>().color.a == 0);
 	}
 
-	// Crystals 1 to 3 and their holders (effect 0); Home: crystal i flies to holder i + 1.
+	// Crystals 1 to 3 with holders (effect 0); Home: crystal i at holder i + 1.
 	static Level Crystals(out GameObject[] all) {
 		all = new GameObject[6];
 		for (int i = 0; i < 6; i += 2) {
@@ -203,11 +203,14 @@ public class ProgressTests : EngineTest, IDisposable {
 		for (int frame = 0; frame < 60 && Time.timeScale > 0 && !holder.activated; frame++) {
 			level.Step();
 		}
-		Assert.True(holder.activated);
-		Assert.InRange(Vector3.Distance(crystals[i].transform.position, crystals[i + 1].transform.position + new Vector3(0, 2.7f, 0)), 0, 0.3f);
+		Assert.True(holder.activated && Home(crystals, i));
 	}
 
-	// Frames until time runs again after a turn: the turn's angle.
+	static bool Home(GameObject[] crystals, int i) {
+		return Vector3.Distance(crystals[i].transform.position, crystals[i + 1].transform.position + new Vector3(0, 2.7f, 0)) < 0.3f;
+	}
+
+	// Frames until time runs again: the turn's angle.
 	static float Turn(Level level) {
 		do {
 			level.Step();
@@ -226,7 +229,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		EngineHost.Trigger(level.Bear, crystals[2], "Enter");
 		level.Run(3);
 		Assert.InRange(Vector3.Distance(crystals[0].transform.position, level.Bear.transform.position), 1, 4);
-		Assert.True(crystals[4].rigidbody2D == null && !crystals[4].collider2D.enabled);
+		Assert.True(Home(crystals, 4) && crystals[4].rigidbody2D == null);
 		EngineHost.SetAxis("X", 1);
 		level.Step();
 		Assert.True(Time.timeScale == 0 && RudeBear.Bear.invert && Fairy.fairy.invert && Physics2D.gravity.y > 0);
