@@ -1,4 +1,4 @@
-// J15-J19 and J30-J31: altars, pickups, the title screen, the easter egg, crystals, music, effects.
+// J15-J19, J30, J31: altars, pickups, title screen, easter egg, crystals, music, effects.
 using System;
 using UnityEngine;
 using Xunit;
@@ -7,7 +7,7 @@ public class ProgressTests : EngineTest, IDisposable {
 	readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
 	static readonly Sprite lit = new Sprite();
 
-	// The online handler's and the title's requests go to a closed loopback port.
+	// Web requests (online handler, title) go to a closed loopback port.
 	public ProgressTests() { Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9"); }
 
 	public new void Dispose() {
@@ -108,6 +108,7 @@ public class ProgressTests : EngineTest, IDisposable {
 			Resizetext text = all[i].GetComponent<Resizetext>();
 			text.type = i % 2 * 2;
 			text.tex = i > 1;
+			all[i].transform.localScale = Vector3.zero;
 			all[i].SetActive(true);
 		}
 		EngineHost.Run(2 / 60f);

@@ -148,11 +148,13 @@ namespace UnityEngine
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
 
-		/// <summary>The inset placed at the transform's viewport position, in screen pixels.</summary>
+		/// <summary>The inset placed at the transform's viewport position, in screen pixels, widened by
+		/// the transform's scale as a share of the screen (centred there), as Unity sizes it.</summary>
 		public bool HitTest(Vector3 screenPosition)
 		{
-			Vector3 p = transform.position;
-			Rect r = new Rect(p.x * Screen.width + pixelInset.x, p.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
+			Vector3 p = transform.position, s = transform.lossyScale;
+			Rect r = new Rect((p.x - s.x / 2f) * Screen.width + pixelInset.x, (p.y - s.y / 2f) * Screen.height + pixelInset.y,
+				s.x * Screen.width + pixelInset.width, s.y * Screen.height + pixelInset.height);
 			return enabled && r.Contains(screenPosition);
 		}
 	}
