@@ -124,7 +124,7 @@ namespace UnityEngine
 		public static float Angle(Quaternion a, Quaternion b)
 		{
 			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
+			return (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }

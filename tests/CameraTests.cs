@@ -1,0 +1,73 @@
+// The camera and the game's feel (job J3): Camerapan, Vlambeer's shake and slow motion.
+using UnityEngine;
+using Xunit;
+
+public class CameraTests : CompanionTest {
+	Transform Camera { get { return level.Camera.transform; } }
+	Camerapan Pan { get { return level.Camera.GetComponent<Camerapan>(); } }
+
+	[Fact]
+	public void CameraFollowsTheBearAndADiveLandingShakesIt() {
+		Wake(false);
+		EngineHost.SetAxis("Horizontal", -1);
+		level.Run(0.4f);
+		EngineHost.SetAxis("Horizontal", 0);
+		level.Run(2);
+		Assert.True(bear.transform.position.x < 25);
+		Assert.InRange(Vector3.Distance(bear.transform.position + new Vector3(0, 0, -5), Camera.position), 0, 0.01f);
+		EngineHost.SetAxis("A", 1);
+		level.Run(0.2f);
+		EngineHost.SetAxis("dive", 1);
+		RunUntil(() => Pan.pan);
+		Assert.True(Quaternion.Angle(Camera.rotation, Quaternion.identity) > 1);
+		EngineHost.SetAxis("dive", 0);
+		EngineHost.SetAxis("A", 0);
+		RunUntil(() => !Pan.pan);
+		level.Run(1);
+		Assert.Equal(bear.transform.position + new Vector3(0, 0, -5), Camera.position);
+		Assert.Equal(Quaternion.identity, Camera.rotation);
+		Assert.Equal(10f, level.Camera.GetComponent<UnityEngine.Camera>().orthographicSize);
+		bear.superinputallowed = true;
+		EngineHost.SetAxis("A", 1);
+		level.Run(1);
+		Assert.Equal(20f, level.Camera.GetComponent<UnityEngine.Camera>().orthographicSize);
+	}
+
+	[Fact]
+	public void ShakeKnocksTheCameraAwayAndItEasesBackUprightOrTurned() {
+		Wake(false);
+		Vector3 rest = Camera.position;
+		Vlambeer.Screenshake(rest + new Vector3(2, 0, 0), 1);
+		Assert.Equal(rest - new Vector3(1, 0, 0), Camera.position);
+		Assert.Equal(3f, Camera.eulerAngles.z, 3);
+		level.Step();
+		Assert.True(Pan.pan);
+		Assert.Equal(rest.x - 0.8f, Camera.position.x, 3);
+		Assert.Equal(2.4f, Camera.eulerAngles.z, 1);
+		RunUntil(() => !Pan.pan);
+		level.Step();
+		Assert.Equal(rest, Camera.position);
+		Assert.Equal(Quaternion.identity, Camera.rotation);
+		bear.invert = true;
+		Vlambeer.Screenshake(rest + new Vector3(-2, 0, 0), 1);
+		Assert.Equal(357f, Camera.eulerAngles.z, 3);
+		RunUntil(() => !Pan.pan);
+		Assert.Equal(180f, Camera.eulerAngles.z, 0.1f);
+	}
+
+	[Fact]
+	public void SlowSequenceSavesTheWinFadesOutAndEasesTime() {
+		Wake(false);
+		PlayerPrefs.SetInt("G", 1);
+		Vlambeer.vlambeer.SlowSequence(1, 0.5f, 1);
+		Assert.Equal(1, PlayerPrefs.GetInt("C"));
+		Assert.Equal(1, PlayerPrefs.GetInt("W"));
+		RunUntil(() => Time.time > 0.9f);
+		Assert.InRange(Time.timeScale, 0.5f, 0.55f);
+		Assert.Null(Application.requestedLevel);
+		RunUntil(() => Time.time > 2.4f);
+		Assert.InRange(Time.timeScale, 0.99f, 1);
+		Assert.True(level.Fader.guiTexture.color.a >= 0.9f);
+		Assert.Equal("0", Application.requestedLevel);
+	}
+}

@@ -1,0 +1,126 @@
+// The fairy, Claire and the intro (jobs J10-J13), driven through the level of example/Level.cs.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level of example/Level.cs with the extras given, woken and run a frame. The online
+/// handler stays off: these tests reach no server.</summary>
+public abstract class CompanionTest : EngineTest {
+	protected Level level;
+	protected RudeBear bear;
+	protected Fairy fairy;
+	protected Claire claire;
+
+	protected void Wake(bool intro, params GameObject[] extras) {
+		level = new Level(intro);
+		level.Camera.GetComponent<OnlineHandler>().enabled = false;
+		level.Activate(extras);
+		// One physics step a frame, so that the floor contact, reported each frame, holds the bear
+		// at every step as Unity's collision response would.
+		Application.targetFrameRate = 50;
+		level.Step();
+		bear = level.Bear.GetComponent<RudeBear>();
+		fairy = level.Fairy.GetComponent<Fairy>();
+		claire = level.Claire.GetComponent<Claire>();
+	}
+
+	protected void RunUntil(System.Func<bool> done) {
+		for (int i = 0; i < 900 && !done(); i++) level.Step();
+		Assert.True(done());
+	}
+}
+
+public class CompanionTests : CompanionTest {
+	[Fact]
+	public void FairyHoversBehindTheBearWithABobAndFacesHim() {
+		Wake(false);
+		level.Run(2);
+		float low = 9, high = -9;
+		HashSet<Sprite> wings = new HashSet<Sprite>();
+		for (int i = 0; i < 90; i++) {
+			level.Step();
+			Vector3 offset = fairy.transform.position - bear.transform.position;
+			Assert.InRange(offset.x, -2.3f, -1.7f);
+			low = Mathf.Min(low, offset.y);
+			high = Mathf.Max(high, offset.y);
+			wings.Add(fairy.spriterender.GetComponent<SpriteRenderer>().sprite);
+		}
+		Assert.InRange(low, -0.2f, 0.5f);
+		Assert.InRange(high, 2.5f, 3.2f);
+		Assert.True(wings.Count > 1);
+		Assert.Subset(new HashSet<Sprite>(fairy.rightones), wings);
+		Assert.Equal(0f, fairy.spriterender.transform.eulerAngles.y, 3);
+		EngineHost.SetAxis("Horizontal", -1);
+		level.Run(0.3f);
+		EngineHost.SetAxis("Horizontal", 0);
+		level.Run(2);
+		Assert.InRange(fairy.transform.position.x - bear.transform.position.x, 1.7f, 2.3f);
+		Assert.Equal(180f, fairy.spriterender.transform.eulerAngles.y, 3);
+	}
+
+	[Fact]
+	public void FairyHeadsForTheNewestBreadcrumbInSightElsePassesWalls() {
+		GameObject wall = Level.Make("Wall", new Vector3(37.5f, 203, 0), typeof(BoxCollider2D));
+		wall.GetComponent<BoxCollider2D>().size = new Vector2(3, 1);
+		Wake(false, wall);
+		// Crumbs dropped at 30, then 34, then 40 (the newest) as the bear is moved on.
+		foreach (float x in new float[] { 34, 40 }) {
+			level.Run(0.3f);
+			bear.transform.position = new Vector3(x, bear.transform.position.y, 0);
+		}
+		level.Run(0.3f);
+		// From (35, 205) the wall hides the follow point (38, 200.75) and the crumbs at 40.
+		Vector3 from = Heading(new Vector3(35, 205, 0));
+		Vector3 crumb = bear.Breadcrumbs.FindLast(c => c.transform.position.x == 34).transform.position;
+		Assert.Equal(from + (crumb - from) * 0.1f, fairy.effectiveposition);
+		Assert.False(Physics2D.GetIgnoreLayerCollision(0, 10));
+		wall.GetComponent<BoxCollider2D>().size = new Vector2(30, 1);
+		from = Heading(new Vector3(35, 205, 0));
+		Assert.Equal(from + (new Vector3(38, 200.75f, 0.1f) - from) * 0.1f, fairy.effectiveposition);
+		Assert.True(Physics2D.GetIgnoreLayerCollision(0, 10));
+	}
+
+	/// <summary>Puts the fairy at a point and lets it take one physics step from there.</summary>
+	Vector3 Heading(Vector3 from) {
+		fairy.transform.position = fairy.effectiveposition = from;
+		level.Step();
+		return from;
+	}
+
+	[Fact]
+	public void FairyIsSteeredAndItsLaserBurnsCorpses() {
+		Wake(false);
+		GameObject corpse = Object.Instantiate(level.Camera.GetComponent<OnlineHandler>().BearCorpse, fairy.transform.position + new Vector3(5, 0, 0), Quaternion.identity) as GameObject;
+		corpse.rigidbody2D.gravityScale = 0;
+		EngineHost.SetAxis("Fairy", 1);
+		EngineHost.SetAxis("Horizontal", 1);
+		level.Step();
+		Assert.Equal(1f, fairy.collider2D.sharedMaterial.bounciness);
+		Assert.True(fairy.rigidbody2D.velocity.x > 0);
+		LineRenderer laser = fairy.Hotspot.GetComponent<LineRenderer>();
+		EngineHost.SetAxis("Lasery", -1);
+		level.Step();
+		Assert.True(laser.enabled);
+		Assert.Equal(laser.positions[0] + new Vector3(0, 30, 0), laser.positions[1]);
+		EngineHost.SetAxis("Lasery", 0);
+		EngineHost.SetAxis("Laserx", 1);
+		level.Step();
+		Assert.Equal(0.92f, corpse.transform.localScale.z, 4);
+		Assert.Equal(0.92f * 0.92f * 0.92f, corpse.rigidbody2D.mass, 4);
+		Assert.Equal(corpse.transform.position.x, laser.positions[1].x, 3);
+		// Following again, locked on a pulsing corpse: the beam goes at it, whatever the stick says.
+		EngineHost.SetAxis("Fairy", 0);
+		EngineHost.SetAxis("Laserx", 0);
+		EngineHost.SetAxis("Lasery", 1);
+		Camerapan pan = level.Camera.GetComponent<Camerapan>();
+		pan.lockedon = 1;
+		pan.Target = corpse;
+		corpse.GetComponent<Corpse>().pulsing = true;
+		level.Step();
+		Assert.Equal(0.84f, corpse.transform.localScale.z, 4);
+		RunUntil(() => corpse == null);
+		Assert.Equal(0.28f, corpse.transform.localScale.z, 4);
+		Assert.Equal(0, pan.lockedon);
+		Assert.Null(pan.Target);
+	}
+}
