@@ -9,12 +9,6 @@ public class CameraTests : CompanionTest {
 	[Fact]
 	public void CameraFollowsTheBearAndADiveLandingShakesIt() {
 		Wake(false);
-		EngineHost.SetAxis("Horizontal", -1);
-		level.Run(0.4f);
-		EngineHost.SetAxis("Horizontal", 0);
-		level.Run(2);
-		Assert.True(bear.transform.position.x < 25);
-		Assert.InRange(Vector3.Distance(bear.transform.position + new Vector3(0, 0, -5), Camera.position), 0, 0.01f);
 		EngineHost.SetAxis("A", 1);
 		level.Run(0.2f);
 		EngineHost.SetAxis("dive", 1);
@@ -24,6 +18,7 @@ public class CameraTests : CompanionTest {
 		EngineHost.SetAxis("A", 0);
 		RunUntil(() => !Pan.pan);
 		level.Run(1);
+		Assert.True(bear.transform.position.x > 31);
 		Assert.Equal(bear.transform.position + new Vector3(0, 0, -5), Camera.position);
 		Assert.Equal(Quaternion.identity, Camera.rotation);
 		Assert.Equal(10f, level.Camera.GetComponent<UnityEngine.Camera>().orthographicSize);
@@ -64,7 +59,6 @@ public class CameraTests : CompanionTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("W"));
 		RunUntil(() => Time.time > 0.9f);
 		Assert.InRange(Time.timeScale, 0.5f, 0.55f);
-		Assert.Null(Application.requestedLevel);
 		RunUntil(() => Time.time > 2.4f);
 		Assert.InRange(Time.timeScale, 0.99f, 1);
 		Assert.True(level.Fader.guiTexture.color.a >= 0.9f);

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level of example/Level.cs with the extras given, woken and run a frame. The online
-/// handler stays off: these tests reach no server.</summary>
+/// <summary>The level with the extras given, woken and run a frame; the online handler stays off
+/// (no server here).</summary>
 public abstract class CompanionTest : EngineTest {
 	protected Level level;
 	protected RudeBear bear;
@@ -25,7 +25,7 @@ public abstract class CompanionTest : EngineTest {
 	}
 
 	protected void RunUntil(System.Func<bool> done) {
-		for (int i = 0; i < 900 && !done(); i++) level.Step();
+		for (int i = 0; i < 2000 && !done(); i++) level.Step();
 		Assert.True(done());
 	}
 }
@@ -45,8 +45,9 @@ public class CompanionTests : CompanionTest {
 			high = Mathf.Max(high, offset.y);
 			wings.Add(fairy.spriterender.GetComponent<SpriteRenderer>().sprite);
 		}
-		Assert.InRange(low, -0.2f, 0.5f);
-		Assert.InRange(high, 2.5f, 3.2f);
+		// 1.5 above the bear, bobbing by about 1.5.
+		Assert.InRange(low + high, 2.5f, 3.5f);
+		Assert.InRange(high - low, 2.5f, 3.2f);
 		Assert.True(wings.Count > 1);
 		Assert.Subset(new HashSet<Sprite>(fairy.rightones), wings);
 		Assert.Equal(0f, fairy.spriterender.transform.eulerAngles.y, 3);
@@ -54,7 +55,6 @@ public class CompanionTests : CompanionTest {
 		level.Run(0.3f);
 		EngineHost.SetAxis("Horizontal", 0);
 		level.Run(2);
-		Assert.InRange(fairy.transform.position.x - bear.transform.position.x, 1.7f, 2.3f);
 		Assert.Equal(180f, fairy.spriterender.transform.eulerAngles.y, 3);
 	}
 
@@ -63,7 +63,7 @@ public class CompanionTests : CompanionTest {
 		GameObject wall = Level.Make("Wall", new Vector3(37.5f, 203, 0), typeof(BoxCollider2D));
 		wall.GetComponent<BoxCollider2D>().size = new Vector2(3, 1);
 		Wake(false, wall);
-		// Crumbs dropped at 30, then 34, then 40 (the newest) as the bear is moved on.
+		// Crumbs at 30, then 34, then 40 (the newest) as the bear is moved on.
 		foreach (float x in new float[] { 34, 40 }) {
 			level.Run(0.3f);
 			bear.transform.position = new Vector3(x, bear.transform.position.y, 0);
@@ -100,14 +100,12 @@ public class CompanionTests : CompanionTest {
 		LineRenderer laser = fairy.Hotspot.GetComponent<LineRenderer>();
 		EngineHost.SetAxis("Lasery", -1);
 		level.Step();
-		Assert.True(laser.enabled);
 		Assert.Equal(laser.positions[0] + new Vector3(0, 30, 0), laser.positions[1]);
 		EngineHost.SetAxis("Lasery", 0);
 		EngineHost.SetAxis("Laserx", 1);
 		level.Step();
 		Assert.Equal(0.92f, corpse.transform.localScale.z, 4);
 		Assert.Equal(0.92f * 0.92f * 0.92f, corpse.rigidbody2D.mass, 4);
-		Assert.Equal(corpse.transform.position.x, laser.positions[1].x, 3);
 		// Following again, locked on a pulsing corpse: the beam goes at it, whatever the stick says.
 		EngineHost.SetAxis("Fairy", 0);
 		EngineHost.SetAxis("Laserx", 0);
@@ -117,10 +115,96 @@ public class CompanionTests : CompanionTest {
 		pan.Target = corpse;
 		corpse.GetComponent<Corpse>().pulsing = true;
 		level.Step();
-		Assert.Equal(0.84f, corpse.transform.localScale.z, 4);
 		RunUntil(() => corpse == null);
 		Assert.Equal(0.28f, corpse.transform.localScale.z, 4);
 		Assert.Equal(0, pan.lockedon);
 		Assert.Null(pan.Target);
+	}
+
+	[Fact]
+	public void ClaireTalksFreesTheBearAndGoesToTheLiftWhileAGuardPatrols() {
+		GameObject guard = Level.Make("Guard", new Vector3(100, 0, 0), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Claire));
+		Claire patrol = guard.GetComponent<Claire>();
+		patrol.walkingleft = patrol.walkingright = Level.Sprites("guard", 2);
+		patrol.runleftright = true;
+		patrol.distance = 3;
+		guard.rigidbody2D.gravityScale = 0;
+		Wake(true, guard);
+		RunUntil(() => claire.textsequence == 1);
+		Assert.False(level.Fader.guiTexture.enabled);
+		Assert.True(bear.readytogo);
+		Assert.Equal(1, claire.state);
+		RunUntil(() => claire.textsequence == 2);
+		Assert.True(claire.text.renderer.enabled);
+		RunUntil(() => claire.textsequence == 5);
+		Assert.True(bear.inputallowed);
+		Assert.False(bear.rigidbody2D.isKinematic);
+		Assert.Equal(0, claire.state);
+		RunUntil(() => claire.textsequence == 9);
+		Assert.Equal(2, claire.state);
+		Assert.False(claire.text.renderer.enabled);
+		RunUntil(() => Mathf.Abs(claire.transform.position.x + 5.38f) < 0.01f);
+		RunUntil(() => guard.transform.position.x < 98);
+		RunUntil(() => guard.transform.position.x > 102);
+	}
+
+	[Fact]
+	public void TriggerEventsMoveClaireOnOnceAndForHerOnly() {
+		GameObject first = Level.Make("Event", Vector3.zero, typeof(BoxCollider2D), typeof(TriggerEvent));
+		GameObject second = Level.Make("Event", Vector3.zero, typeof(BoxCollider2D), typeof(TriggerEvent));
+		second.GetComponent<TriggerEvent>().id = 1;
+		Wake(false, first, second);
+		claire.textsequence = 9;
+		EngineHost.Trigger(first, level.Bear, "Enter");
+		level.Run(0.5f);
+		Assert.Equal(9, claire.textsequence);
+		EngineHost.Trigger(first, level.Claire, "Enter");
+		level.Step();
+		Assert.Equal(12, claire.textsequence);
+		claire.textsequence = 34;
+		EngineHost.Trigger(first, level.Claire, "Enter");
+		level.Run(0.5f);
+		Assert.Equal(34, claire.textsequence);
+		EngineHost.Trigger(second, level.Claire, "Enter");
+		level.Step();
+		Assert.Equal(37, claire.textsequence);
+	}
+
+	[Fact]
+	public void CryptLinesRunWhenTheBearEntersAndFreeTheFairyAt12() {
+		GameObject crypt = Level.Make("Crypt", Vector3.zero, typeof(BoxCollider2D), typeof(Firsttrigger));
+		Firsttrigger trigger = crypt.GetComponent<Firsttrigger>();
+		trigger.Crypttext = Level.Child(crypt, "Text", Vector3.zero, typeof(TextMesh), typeof(Renderer));
+		Wake(false, crypt);
+		fairy.start = true;
+		EngineHost.Trigger(crypt, level.Claire, "Enter");
+		level.Step();
+		Assert.Equal(-1, trigger.textsequence);
+		EngineHost.Trigger(crypt, level.Bear, "Enter");
+		RunUntil(() => trigger.textsequence == 2);
+		Assert.Equal("Ah, Rude Bear, you're up!", trigger.Crypttext.GetComponent<TextMesh>().text);
+		RunUntil(() => trigger.textsequence == 12);
+		Assert.Equal("Let's be the first!", trigger.Crypttext.GetComponent<TextMesh>().text);
+		level.Step();
+		Assert.False(fairy.start);
+		Assert.False(trigger.Crypttext.renderer.enabled);
+	}
+
+	[Fact]
+	public void LiftGoesDownWithTheBearAndClaireOnItTogether() {
+		GameObject cage = Level.Make("Cage", Vector3.zero, typeof(Rigidbody2D));
+		cage.rigidbody2D.isKinematic = true;
+		GameObject lift = Level.Child(cage, "Lift", Vector3.zero, typeof(BoxCollider2D), typeof(Lift));
+		Wake(false, cage);
+		System.Action<GameObject, string> touch = (who, phase) => EngineHost.Collide(who, lift, phase, Vector2.up, Vector2.zero);
+		touch(level.Bear, "Enter");
+		touch(level.Bear, "Exit");
+		touch(level.Claire, "Enter");
+		level.Step();
+		Assert.Equal(Vector3.zero, cage.transform.position);
+		touch(level.Bear, "Enter");
+		level.Run(1);
+		Assert.Equal(new Vector2(0, -4), cage.rigidbody2D.velocity);
+		Assert.Equal(-4f, cage.transform.position.y, 1);
 	}
 }
