@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 /// <summary>The level with the extras given, woken and run a frame; the online handler stays off
 /// (no server here).</summary>
@@ -32,7 +33,7 @@ public abstract class CompanionTest : EngineTest {
 
 public class CompanionTests : CompanionTest {
 	[Fact]
-	public void FairyHoversBehindTheBearWithABobAndFacesHim() {
+	public void FairyHoversBehindTheBearAndFacesHim() {
 		Wake(false);
 		level.Run(2);
 		float low = 9, high = -9;
@@ -51,40 +52,37 @@ public class CompanionTests : CompanionTest {
 		Assert.True(wings.Count > 1);
 		Assert.Subset(new HashSet<Sprite>(fairy.rightones), wings);
 		Assert.Equal(0f, fairy.spriterender.transform.eulerAngles.y, 3);
-		EngineHost.SetAxis("Horizontal", -1);
+		SetAxis("Horizontal", -1);
 		level.Run(0.3f);
-		EngineHost.SetAxis("Horizontal", 0);
+		SetAxis("Horizontal", 0);
 		level.Run(2);
 		Assert.Equal(180f, fairy.spriterender.transform.eulerAngles.y, 3);
 	}
 
 	[Fact]
 	public void FairyHeadsForTheNewestBreadcrumbInSightElsePassesWalls() {
-		GameObject wall = Level.Make("Wall", new Vector3(37.5f, 203, 0), typeof(BoxCollider2D));
-		wall.GetComponent<BoxCollider2D>().size = new Vector2(3, 1);
-		Wake(false, wall);
+		BoxCollider2D wall = Level.Make("Wall", new Vector3(37.5f, 203, 0), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+		wall.size = new Vector2(3, 1);
+		Wake(false, wall.gameObject);
 		// Crumbs at 30, then 34, then 40 (the newest) as the bear is moved on.
 		foreach (float x in new float[] { 34, 40 }) {
 			level.Run(0.3f);
 			bear.transform.position = new Vector3(x, bear.transform.position.y, 0);
 		}
 		level.Run(0.3f);
-		// From (35, 205) the wall hides the follow point (38, 200.75) and the crumbs at 40.
-		Vector3 from = Heading(new Vector3(35, 205, 0));
+		// One step from (35, 205), where the wall hides the follow point (38, 200.75) and the crumbs at 40.
+		Vector3 from = new Vector3(35, 205, 0);
+		System.Func<Vector3> heading = () => {
+			fairy.transform.position = fairy.effectiveposition = from;
+			level.Step();
+			return fairy.effectiveposition;
+		};
 		Vector3 crumb = bear.Breadcrumbs.FindLast(c => c.transform.position.x == 34).transform.position;
-		Assert.Equal(from + (crumb - from) * 0.1f, fairy.effectiveposition);
+		Assert.Equal(from + (crumb - from) * 0.1f, heading());
 		Assert.False(Physics2D.GetIgnoreLayerCollision(0, 10));
-		wall.GetComponent<BoxCollider2D>().size = new Vector2(30, 1);
-		from = Heading(new Vector3(35, 205, 0));
-		Assert.Equal(from + (new Vector3(38, 200.75f, 0.1f) - from) * 0.1f, fairy.effectiveposition);
+		wall.size = new Vector2(30, 1);
+		Assert.Equal(from + (new Vector3(38, 200.75f, 0.1f) - from) * 0.1f, heading());
 		Assert.True(Physics2D.GetIgnoreLayerCollision(0, 10));
-	}
-
-	/// <summary>Puts the fairy at a point and lets it take one physics step from there.</summary>
-	Vector3 Heading(Vector3 from) {
-		fairy.transform.position = fairy.effectiveposition = from;
-		level.Step();
-		return from;
 	}
 
 	[Fact]
@@ -92,29 +90,28 @@ public class CompanionTests : CompanionTest {
 		Wake(false);
 		GameObject corpse = Object.Instantiate(level.Camera.GetComponent<OnlineHandler>().BearCorpse, fairy.transform.position + new Vector3(5, 0, 0), Quaternion.identity) as GameObject;
 		corpse.rigidbody2D.gravityScale = 0;
-		EngineHost.SetAxis("Fairy", 1);
-		EngineHost.SetAxis("Horizontal", 1);
+		SetAxis("Fairy", 1);
+		SetAxis("Horizontal", 1);
 		level.Step();
 		Assert.Equal(1f, fairy.collider2D.sharedMaterial.bounciness);
 		Assert.True(fairy.rigidbody2D.velocity.x > 0);
 		LineRenderer laser = fairy.Hotspot.GetComponent<LineRenderer>();
-		EngineHost.SetAxis("Lasery", -1);
+		SetAxis("Lasery", -1);
 		level.Step();
 		Assert.Equal(laser.positions[0] + new Vector3(0, 30, 0), laser.positions[1]);
-		EngineHost.SetAxis("Lasery", 0);
-		EngineHost.SetAxis("Laserx", 1);
+		SetAxis("Lasery", 0);
+		SetAxis("Laserx", 1);
 		level.Step();
 		Assert.Equal(0.92f, corpse.transform.localScale.z, 4);
 		Assert.Equal(0.92f * 0.92f * 0.92f, corpse.rigidbody2D.mass, 4);
-		// Following again, locked on a pulsing corpse: the beam goes at it, whatever the stick says.
-		EngineHost.SetAxis("Fairy", 0);
-		EngineHost.SetAxis("Laserx", 0);
-		EngineHost.SetAxis("Lasery", 1);
+		// Following, locked on a pulsing corpse: the beam goes at it, whatever the stick says.
+		SetAxis("Fairy", 0);
+		SetAxis("Laserx", 0);
+		SetAxis("Lasery", 1);
 		Camerapan pan = level.Camera.GetComponent<Camerapan>();
 		pan.lockedon = 1;
 		pan.Target = corpse;
 		corpse.GetComponent<Corpse>().pulsing = true;
-		level.Step();
 		RunUntil(() => corpse == null);
 		Assert.Equal(0.28f, corpse.transform.localScale.z, 4);
 		Assert.Equal(0, pan.lockedon);
@@ -122,7 +119,7 @@ public class CompanionTests : CompanionTest {
 	}
 
 	[Fact]
-	public void ClaireTalksFreesTheBearAndGoesToTheLiftWhileAGuardPatrols() {
+	public void ClaireTalksAndLeadsTheBearWhileAGuardPatrols() {
 		GameObject guard = Level.Make("Guard", new Vector3(100, 0, 0), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Claire));
 		Claire patrol = guard.GetComponent<Claire>();
 		patrol.walkingleft = patrol.walkingright = Level.Sprites("guard", 2);
@@ -136,16 +133,22 @@ public class CompanionTests : CompanionTest {
 		Assert.Equal(1, claire.state);
 		RunUntil(() => claire.textsequence == 2);
 		Assert.True(claire.text.renderer.enabled);
-		RunUntil(() => claire.textsequence == 5);
+		RunUntil(() => claire.textsequence == 4);
+		Assert.Equal(29.08f, claire.transform.position.x, 0.01f);
+		RunUntil(() => claire.textsequence == 6);
 		Assert.True(bear.inputallowed);
 		Assert.False(bear.rigidbody2D.isKinematic);
-		Assert.Equal(0, claire.state);
+		Assert.Equal(bear.transform.position.x - 2, claire.transform.position.x, 0.01f);
 		RunUntil(() => claire.textsequence == 9);
 		Assert.Equal(2, claire.state);
 		Assert.False(claire.text.renderer.enabled);
 		RunUntil(() => Mathf.Abs(claire.transform.position.x + 5.38f) < 0.01f);
 		RunUntil(() => guard.transform.position.x < 98);
 		RunUntil(() => guard.transform.position.x > 102);
+		Fade.fade.Go();
+		Assert.True(level.Fader.guiTexture.enabled);
+		level.Step();
+		Assert.False(level.Fader.guiTexture.enabled);
 	}
 
 	[Fact]
@@ -156,14 +159,14 @@ public class CompanionTests : CompanionTest {
 		Wake(false, first, second);
 		claire.textsequence = 9;
 		EngineHost.Trigger(first, level.Bear, "Enter");
-		level.Run(0.5f);
+		level.Step();
 		Assert.Equal(9, claire.textsequence);
 		EngineHost.Trigger(first, level.Claire, "Enter");
 		level.Step();
 		Assert.Equal(12, claire.textsequence);
 		claire.textsequence = 34;
 		EngineHost.Trigger(first, level.Claire, "Enter");
-		level.Run(0.5f);
+		level.Step();
 		Assert.Equal(34, claire.textsequence);
 		EngineHost.Trigger(second, level.Claire, "Enter");
 		level.Step();
@@ -171,10 +174,11 @@ public class CompanionTests : CompanionTest {
 	}
 
 	[Fact]
-	public void CryptLinesRunWhenTheBearEntersAndFreeTheFairyAt12() {
+	public void CryptLinesRunForTheBearAndFreeTheFairy() {
 		GameObject crypt = Level.Make("Crypt", Vector3.zero, typeof(BoxCollider2D), typeof(Firsttrigger));
 		Firsttrigger trigger = crypt.GetComponent<Firsttrigger>();
-		trigger.Crypttext = Level.Child(crypt, "Text", Vector3.zero, typeof(TextMesh), typeof(Renderer));
+		TextMesh text = Level.Child(crypt, "Text", Vector3.zero, typeof(TextMesh), typeof(Renderer)).GetComponent<TextMesh>();
+		trigger.Crypttext = text.gameObject;
 		Wake(false, crypt);
 		fairy.start = true;
 		EngineHost.Trigger(crypt, level.Claire, "Enter");
@@ -182,21 +186,21 @@ public class CompanionTests : CompanionTest {
 		Assert.Equal(-1, trigger.textsequence);
 		EngineHost.Trigger(crypt, level.Bear, "Enter");
 		RunUntil(() => trigger.textsequence == 2);
-		Assert.Equal("Ah, Rude Bear, you're up!", trigger.Crypttext.GetComponent<TextMesh>().text);
+		Assert.Equal("Ah, Rude Bear, you're up!", text.text);
 		RunUntil(() => trigger.textsequence == 12);
-		Assert.Equal("Let's be the first!", trigger.Crypttext.GetComponent<TextMesh>().text);
+		Assert.Equal("Let's be the first!", text.text);
 		level.Step();
 		Assert.False(fairy.start);
-		Assert.False(trigger.Crypttext.renderer.enabled);
+		Assert.False(text.renderer.enabled);
 	}
 
 	[Fact]
-	public void LiftGoesDownWithTheBearAndClaireOnItTogether() {
+	public void LiftGoesDownWithBearAndClaireOnIt() {
 		GameObject cage = Level.Make("Cage", Vector3.zero, typeof(Rigidbody2D));
 		cage.rigidbody2D.isKinematic = true;
 		GameObject lift = Level.Child(cage, "Lift", Vector3.zero, typeof(BoxCollider2D), typeof(Lift));
 		Wake(false, cage);
-		System.Action<GameObject, string> touch = (who, phase) => EngineHost.Collide(who, lift, phase, Vector2.up, Vector2.zero);
+		System.Action<GameObject, string> touch = (who, phase) => Collide(who, lift, phase, Vector2.up, Vector2.zero);
 		touch(level.Bear, "Enter");
 		touch(level.Bear, "Exit");
 		touch(level.Claire, "Enter");
