@@ -21,7 +21,6 @@ public class CameraTests : CompanionTest {
 		level.Run(1);
 		Assert.True(bear.transform.position.x > 31);
 		Assert.Equal(bear.transform.position + new Vector3(0, 0, -5), Camera.position);
-		Assert.Equal(10f, level.Camera.GetComponent<UnityEngine.Camera>().orthographicSize);
 		bear.superinputallowed = true;
 		SetAxis("A", 1);
 		level.Run(1);

@@ -195,10 +195,11 @@ public class CompanionTests : CompanionTest {
 	}
 
 	[Fact]
-	public void LiftGoesDownWithBearAndClaireOnIt() {
+	public void LiftGoesDownWithBearAndClaireOnItOrAfterAltar1() {
 		GameObject cage = Level.Make("Cage", Vector3.zero, typeof(Rigidbody2D));
 		cage.rigidbody2D.isKinematic = true;
 		GameObject lift = Level.Child(cage, "Lift", Vector3.zero, typeof(BoxCollider2D), typeof(Lift));
+		GameObject later = Object.Instantiate(cage) as GameObject;
 		Wake(false, cage);
 		System.Action<GameObject, string> touch = (who, phase) => Collide(who, lift, phase, Vector2.up, Vector2.zero);
 		touch(level.Bear, "Enter");
@@ -210,5 +211,10 @@ public class CompanionTests : CompanionTest {
 		level.Run(1);
 		Assert.Equal(new Vector2(0, -4), cage.rigidbody2D.velocity);
 		Assert.Equal(-4f, cage.transform.position.y, 1);
+		// A lift woken once altar 1 is lit goes down by itself.
+		PlayerPrefs.SetInt("1", 1);
+		later.SetActive(true);
+		level.Step();
+		Assert.Equal(new Vector2(0, -4), later.rigidbody2D.velocity);
 	}
 }
