@@ -58,7 +58,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
+		/// <summary>Two points to start with, as a new LineRenderer has in Unity.</summary>
+		public Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
 		public void SetVertexCount(int count) { Array.Resize(ref positions, Math.Max(0, count)); }
 		public void SetPosition(int index, Vector3 position)
 		{
