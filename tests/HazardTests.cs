@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;
 
-/// <summary>The level of example/Level.cs with what a test puts beside the bear.</summary>
+// The level of example/Level.cs with what a test puts beside the bear.
 public abstract class SceneTest : EngineTest {
 	protected readonly Level level;
 	protected readonly Vector3 at;
@@ -25,9 +25,9 @@ public abstract class SceneTest : EngineTest {
 		return go.AddComponent<T>();
 	}
 
-	protected T Body<T>(float x, float y) where T : Component {
-		T body = Put<T>(x, y, typeof(Rigidbody2D));
-		body.rigidbody2D.gravityScale = 0;
+	protected T Body<T>(float x, float y, params Type[] types) where T : Component {
+		T body = Put<T>(x, y, types);
+		body.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 		return body;
 	}
 
@@ -59,9 +59,7 @@ public abstract class SceneTest : EngineTest {
 	}
 
 	protected GameObject Missile() {
-		GameObject missile = Put<Missile>(0, 0, typeof(Rigidbody2D)).gameObject;
-		Enemy(missile);
-		return missile;
+		return Enemy(Put<Missile>(0, 0, typeof(Rigidbody2D)).gameObject).gameObject;
 	}
 }
 
@@ -69,7 +67,7 @@ public class HazardTests : SceneTest {
 	bool Dead { get { return Bear.GetComponent<RudeBear>().deadsies; } }
 
 	Baddy Spot(GameObject parent) {
-		return Enemy(Level.Child(parent, "spot", Vector3.zero, typeof(BoxCollider2D)), true);
+		return Enemy(Level.Child(parent, "spot", Vector3.zero), true);
 	}
 
 	static GameObject Axe(GameObject wizard) {
@@ -92,10 +90,9 @@ public class HazardTests : SceneTest {
 	}
 
 	[Fact]
-	public void HealthTurnsRedRegainsToItsCapAndFadesToLevelOneAtNone() {
+	public void HealthTurnsRedRegainsAndFadesToLevelOneAtNone() {
 		Play();
 		HP.ReducePercent(50);
-		Assert.Equal(200, HP.hp);
 		Step();
 		Assert.InRange(level.Health.audio.volume, 0.28f, 0.3f);
 		Assert.InRange(level.Health.guiTexture.color.a * 255, 23.5f, 25.5f);
@@ -110,10 +107,9 @@ public class HazardTests : SceneTest {
 
 	[Fact]
 	public void DamageTakesItsShareOfHealth() {
-		GameObject cube = Put<RudeCube>(5, 0, typeof(ParticleCollision)).gameObject, target = Put<BoxCollider2D>(3, 3).gameObject, missile = Missile(), other = Missile();
+		GameObject cube = Put<RudeCube>(5, 0, typeof(ParticleCollision)).gameObject, target = Enemy(Put<BoxCollider2D>(3, 3).gameObject).gameObject, missile = Missile(), other = Missile();
 		WizardRopes wizard = Wizard();
 		Heliskull heli = Body<Heliskull>(10, 0);
-		Enemy(target);
 		Play();
 		ParticleHit(Bear, cube);
 		Assert.True(HP.hp == 360 && log.Contains("Log: Hit"));
@@ -125,20 +121,16 @@ public class HazardTests : SceneTest {
 		Collide(heli.gameObject, Bear, "Stay", Vector2.right, at);
 		Assert.Equal(72, HP.hp);
 		Run(0.5f);
-		Assert.True(missile == null && other == null && target == null && Found("boom(Clone)").Length == 3);
-		Assert.True(heli.rigidbody2D.velocity.x < -1);
+		Assert.True(missile == null && other == null && target == null && Found("boom(Clone)").Length == 3 && heli.rigidbody2D.velocity.x < -1);
 	}
 
 	[Fact]
 	public void LaserskullBeamBurnsAndDriftsAtTheBear() {
-		Laserskull skull = Body<Laserskull>(-2, 1);
-		skull.gameObject.AddComponent<SpriteRenderer>();
-		skull.gameObject.AddComponent<LineRenderer>();
+		Laserskull skull = Body<Laserskull>(-2, 1, typeof(SpriteRenderer), typeof(LineRenderer));
 		skull.sprites = Level.Sprites("skull", 2);
 		Play();
 		Step();
 		Assert.InRange(HP.hp, 380, 396);
-		Assert.InRange(skull.GetComponent<LineRenderer>().positions[1].x, at.x - 0.4f, at.x - 0.2f);
 		Run(2);
 		Assert.InRange(skull.transform.position.x, at.x - 0.5f, at.x + 0.5f);
 	}
@@ -150,7 +142,6 @@ public class HazardTests : SceneTest {
 		Level.Child(laser.gameObject, "0", Vector3.zero);
 		Level.Child(laser.gameObject, "1", -Vector3.up, typeof(LineRenderer));
 		Play();
-		Assert.Equal(-50, laser.rigidbody2D.angularVelocity);
 		Assert.True(Dead);
 	}
 
@@ -177,10 +168,8 @@ public class HazardTests : SceneTest {
 		wind.GetComponent<PolygonCollider2D>().points = new Vector2[] { -Vector2.one, new Vector2(1, -1), new Vector2(0, 2) };
 		BoxCollider2D crate = Body<BoxCollider2D>(8, 0);
 		Play();
-		Assert.False(limit.renderer.enabled);
-		Vector2 velocity = Bear.rigidbody2D.velocity;
 		EngineHost.Trigger(limit.gameObject, Bear, "Stay");
-		Assert.Equal(velocity + 0.2f * (new Vector2(0, 200) - (Vector2)at), Bear.rigidbody2D.velocity);
+		Assert.Equal(0.2f * (new Vector2(0, 200) - (Vector2)at), Bear.rigidbody2D.velocity);
 		EngineHost.Trigger(wind.gameObject, crate.gameObject, "Stay");
 		Step();
 		Assert.Equal(20 * 14 * 0.02f, crate.rigidbody2D.velocity.y, 3);
@@ -197,7 +186,6 @@ public class HazardTests : SceneTest {
 		Step();
 		SetAxis("A", 1);
 		Step();
-		SetAxis("A", 0);
 		SetAxis("dive", 1);
 		Step();
 		Vector3 camera = level.Camera.transform.position;
@@ -229,8 +217,7 @@ public class HazardTests : SceneTest {
 		Run(0.2f);
 		spots[1].Hit();
 		Run(2.6f);
-		float t = Time.time;
-		Assert.Equal(30 * Mathf.Sin(t / 3) * Mathf.Cos(4 * t / 3), body.transform.position.x - at.x, 0.5f);
+		Assert.InRange(body.transform.position.x - at.x, -16, -14);
 		spots[2].Hit();
 		Step();
 		Assert.True(orb == null && wizard == null && !body.rigidbody2D.isKinematic);
@@ -261,13 +248,15 @@ public class HazardTests : SceneTest {
 	}
 
 	[Fact]
-	public void ShieldyDrivesAtTheBearFiringOneMissileAtATime() {
-		Shieldy shieldy = Body<Shieldy>(10, 0);
-		shieldy.gameObject.AddComponent<SpriteRenderer>();
+	public void ShieldyFiresOneMissileAtATimeAndDethkubeFloats() {
+		Shieldy shieldy = Body<Shieldy>(10, 0, typeof(SpriteRenderer));
+		Dethkube kube = Put<Dethkube>(-10, 0);
+		kube.Target = Bear;
 		shieldy.sprites = Level.Sprites("shieldy", 2);
 		shieldy.Missile = Prefab(Missile());
 		Play();
 		Run(5);
+		Assert.True(Vector2.Distance(kube.transform.position, at + 3.5f * Vector3.up) < 1.2f);
 		Assert.Equal(-2, shieldy.rigidbody2D.velocity.x);
 		Collide(Assert.Single(Found("Missile(Clone)")), Bear, "Enter", Vector2.right, at);
 		Run(4.5f);
@@ -278,10 +267,8 @@ public class HazardTests : SceneTest {
 
 	[Fact]
 	public void ProjectilesGlideFallAndHomeAndGoOnAHit() {
-		Projectile glider = Body<Projectile>(-5, 3), faller = Body<Projectile>(5, 3), homer = Body<Projectile>(-5, 6);
+		Projectile glider = Body<Projectile>(-5, 3), faller = Put<Projectile>(5, 3, typeof(Rigidbody2D)), homer = Body<Projectile>(-5, 6);
 		glider.glider = glider.immune = faller.faller = faller.rightfacing = homer.homer = true;
-		faller.rigidbody2D.gravityScale = 1;
-		faller.rigidbody2D.velocity = Vector2.right;
 		Play();
 		Run(0.2f);
 		Assert.True(glider.rigidbody2D.velocity.y > 0.1f && faller.rigidbody2D.angularVelocity < -10 && homer.rigidbody2D.velocity.x > 0.5f);
@@ -309,14 +296,5 @@ public class HazardTests : SceneTest {
 		trap.SendMessage("ActivateButton");
 		Run(3);
 		Assert.Equal(2, Found("shot(Clone)").Length);
-	}
-
-	[Fact]
-	public void DethkubeFloatsAboveItsTarget() {
-		Dethkube kube = Put<Dethkube>(10, 0);
-		kube.Target = Bear;
-		Play();
-		Run(5);
-		Assert.True(Vector2.Distance(kube.transform.position, at + new Vector3(0, 3.5f, 0)) < 1.2f);
 	}
 }

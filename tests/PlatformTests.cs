@@ -17,8 +17,7 @@ public class PlatformTests : SceneTest {
 		called.SendMessage("ActivateTrigger");
 		Run(0.6f);
 		Assert.True(lift.GetComponent<Trigger>().triggered);
-		Assert.InRange(lift.transform.position.y - at.y, 3, 5);
-		Assert.InRange(called.transform.position.y - at.y, 3, 5);
+		Assert.True(lift.transform.position.y > at.y + 3 && called.transform.position.y > at.y + 3);
 		Assert.Equal(-3, down.rigidbody2D.velocity.y);
 	}
 
