@@ -34,7 +34,13 @@ namespace UnityEngine
 			}
 			force = Vector2.zero;
 			transform.position += (Vector3)(velocity * dt);
-			if (angularVelocity != 0) transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
+			// The 2D body's angle is the transform's Z angle, so a sprite mirrored about Y still turns
+			// its Z angle by angularVelocity.
+			if (angularVelocity != 0)
+			{
+				Vector3 e = transform.rotation.eulerAngles;
+				transform.rotation = Quaternion.Euler(e.x, e.y, e.z + angularVelocity * dt);
+			}
 		}
 	}
 
