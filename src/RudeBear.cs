@@ -522,6 +522,7 @@ public class RudeBear : MonoBehaviour {
 						ice.GetComponent<ParticleSystem>().enableEmission = true;
 					}
 					timeofwall = Time.time;
+					walljumpready = collider.normal.x;
 				}
 				if (Mathf.Abs(collider.normal.y) > 0.5f) {
 					Playsound();

@@ -77,4 +77,92 @@ public class BearTests : EngineTest {
 		level.Step();
 		Assert.True(power == null && whip == null);
 	}
+
+	// J5
+	[Fact]
+	public void BearWalksWithFootstepsAndBreadcrumbsAndJumps() {
+		Begin();
+		EngineHost.SetAxis("Horizontal", 1);
+		level.Run(0.6f);
+		Assert.True(level.Bear.transform.position.x > 31 && body.velocity.x > 5 && bear.rightface);
+		Assert.Contains(level.Bear.GetComponent<SpriteRenderer>().sprite, bear.walking);
+		Assert.NotEmpty(level.Bear.audio.played);
+		Assert.Equal(4, bear.Breadcrumbs.Count);
+		for (int i = 0; i < 4; i++) {
+			Assert.Equal("Zbread" + i, bear.Breadcrumbs[i].name);
+		}
+		Press("A", 0.05f);
+		Assert.True(body.velocity.y > 20);
+	}
+
+	[Fact]
+	public void HeldJumpIsBoostedUpToTheApexWhereTheAirJumpOpens() {
+		float[] peaks = new float[2];
+		for (int held = 0; held < 2; held++) {
+			Begin();
+			for (int frame = 0; frame < 20; frame++) {
+				EngineHost.SetAxis("A", held == 1 || frame < 2 ? 1 : 0);
+				level.Step();
+				peaks[held] = Mathf.Max(peaks[held], level.Bear.transform.position.y);
+			}
+			EngineHost.SetAxis("A", 0);
+			EngineHost.Reset();
+		}
+		Assert.True(peaks[1] > peaks[0] + 0.5f, peaks[0] + " " + peaks[1]);
+
+		Begin();
+		Press("A", 0.05f);
+		level.Step();
+		Press("A", 0.05f);
+		Assert.True(body.velocity.y > 0);
+		Assert.Equal(0, bear.lightning.particleSystem.emitted);
+		level.Run(0.2f);
+		Press("A", 0.05f);
+		Assert.Equal(5, bear.lightning.particleSystem.emitted);
+		Assert.True(body.velocity.y > 20);
+	}
+
+	[Fact]
+	public void BootsHoldAndClimbAWallThatAJumpLeaves() {
+		Begin();
+		bear.gotlightning = false;
+		EngineHost.SetAxis("Horizontal", 1);
+		Press("A", 0.05f);
+		GameObject wall = Collider("CV");
+		EngineHost.Collide(level.Bear, wall, "Enter", new Vector2(-1, 0), level.Bear.transform.position);
+		Assert.True(bear.ice.particleSystem.enableEmission);
+		Assert.NotEmpty(bear.ice.audio.played);
+		level.Run(0.3f);
+		Assert.True(body.velocity.y > 15 && body.velocity.x > 0);
+		EngineHost.SetAxis("Horizontal", 0);
+		Press("A", 0.05f);
+		Assert.True(body.velocity.x < 0 && body.velocity.y > 10);
+	}
+
+	[Fact]
+	public void DiveWithFlameLastsUntilAnyContact() {
+		Begin();
+		Press("A", 0.05f);
+		level.Run(0.1f);
+		EngineHost.SetAxis("Horizontal", -1);
+		Press("dive", 0.03f);
+		Assert.True(bear.fire.particleSystem.enableEmission && !bear.rightface);
+		Assert.Single(bear.fire.audio.played);
+		Assert.True(body.velocity.x < -15 && body.velocity.y < -40);
+		level.Run(0.3f);
+		Assert.False(bear.fire.particleSystem.enableEmission);
+		Assert.True(body.velocity.y > -1);
+	}
+
+	[Fact]
+	public void WaterJumpsTwiceAsHighAndInvertFlipsTheSteering() {
+		Begin();
+		bear.watered = true;
+		Press("A", 0.05f);
+		Assert.True(body.velocity.y > 45);
+		level.Run(1);
+		bear.invert = true;
+		Press("Horizontal", 0.3f);
+		Assert.True(body.velocity.x < -5 && !bear.rightface);
+	}
 }
