@@ -165,4 +165,82 @@ public class BearTests : EngineTest {
 		Press("Horizontal", 0.3f);
 		Assert.True(body.velocity.x < -5 && !bear.rightface);
 	}
+
+	// J6
+	bool Shown() {
+		return (bool)typeof(RudeBear).GetField("displaytext", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bear);
+	}
+
+	[Fact]
+	public void SpikesKillTheBearWhoTipsOver() {
+		Begin();
+		EngineHost.Trigger(level.Bear, Collider("SU"), "Enter");
+		Assert.Equal(0.75f, Time.timeScale);
+		Assert.True(bear.deadsies && !bear.inputallowed && bear.blood.particleSystem.enableEmission);
+		level.Run(0.3f);
+		Assert.False(Shown());
+		level.Run(0.4f);
+		Assert.True(Shown() && bear.blood.particleSystem.emitted > 0);
+		Assert.InRange(level.Bear.transform.eulerAngles.z, 20, 90);
+	}
+
+	[Fact]
+	public void TheFirstDeathAloneCountsAndASquishNarrows() {
+		for (int fried = 1; fried >= 0; fried--) {
+			GameObject[] crushers = new GameObject[2];
+			for (int i = 0; i < 2; i++) {
+				crushers[i] = Level.Make("Crusher", Vector3.zero, typeof(BoxCollider2D), typeof(WallCrusher));
+				crushers[i].GetComponent<WallCrusher>().goright = i == 1;
+			}
+			GameObject laser = Level.Make("Laser", new Vector3(33, 79.5f * Snap.scale + 0.1f, 0), typeof(Rigidbody2D), typeof(SpinningDeathLaser));
+			laser.rigidbody2D.isKinematic = true;
+			Level.Child(laser, "1", new Vector3(-1, 0, 0), typeof(LineRenderer));
+			Begin(false, 0.4f, crushers[0], crushers[1], fried == 1 ? laser : crushers[1]);
+			Assert.Equal(fried == 1, bear.deadsies);
+			for (int i = 0; i < 2; i++) {
+				EngineHost.Collide(level.Bear, crushers[i], "Stay", new Vector2(1 - 2 * i, 0), Vector2.zero);
+			}
+			EngineHost.Trigger(level.Bear, Collider("SU"), "Enter");
+			Assert.True(bear.deadsies && Time.timeScale > (fried == 1 ? 0.9f : 0.7f));
+			level.Run(0.2f);
+			Assert.Equal(fried == 1, level.Bear.transform.localScale.x == 1);
+			for (int i = 0; i < 2; i++) {
+				EngineHost.Collide(level.Bear, crushers[i], "Exit", Vector2.zero, Vector2.zero);
+			}
+			EngineHost.Reset();
+		}
+	}
+
+	// J7
+	[Fact]
+	public void SuperModeStartsAtTheApexAndEndsThroughSetup() {
+		Begin();
+		bear.superinputallowed = true;
+		Press("A", 0.05f);
+		level.Run(0.4f);
+		Camerapan pan = level.Camera.GetComponent<Camerapan>();
+		Assert.Equal(new[] { 3f, 0.5f, 2f }, new[] { body.drag, bear.light1.particleSystem.startLifetime, pan.mod });
+		Assert.True(!bear.inputallowed && bear.light2.particleSystem.enableEmission && body.velocity.y > 10);
+		Assert.True(bear.super.renderer.enabled && !level.Bear.renderer.enabled);
+		bear.SaiyanOff();
+		Assert.True(bear.inputallowed && !bear.super.renderer.enabled && level.Bear.renderer.enabled);
+		Assert.True(pan.mod == 1 && !bear.light1.particleSystem.enableEmission);
+	}
+
+	[Fact]
+	public void InSuperModeAProjectileCostsOneOfFiveHitPoints() {
+		Begin();
+		bear.superinputallowed = true;
+		Press("A", 0.05f);
+		level.Run(0.4f);
+		GameObject shot = Wall(0);
+		shot.name = "Projectile";
+		shot.tag = "Death";
+		for (int hit = 1; hit <= 5; hit++) {
+			Assert.False(bear.deadsies);
+			EngineHost.Collide(level.Bear, shot, "Enter", Vector2.up, Vector2.zero);
+		}
+		Assert.True(bear.deadsies);
+		Assert.Equal(0, bear.light1.particleSystem.startLifetime, 3);
+	}
 }
