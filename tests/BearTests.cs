@@ -243,4 +243,79 @@ public class BearTests : EngineTest {
 		Assert.True(bear.deadsies);
 		Assert.Equal(0, bear.light1.particleSystem.startLifetime, 3);
 	}
+
+	// J8
+	[Fact]
+	public void RopeFiresTowardTheMouseGrowsHooksAndReelsIn() {
+		Begin();
+		Rope rope = level.Rope.GetComponent<Rope>();
+		Input.mousePosition = new Vector3(1280, 720, 0);
+		Press("fire", 0.03f);
+		GameObject head = rope.ropes[0];
+		Vector3 way = (head.transform.position - bear.Hotspot.transform.position).normalized;
+		Assert.True(bear.ropestate == 2 && way.x > 0.8f && way.y > 0.4f);
+		GameObject blade = head.transform.GetChild(0).GetComponent<Sword>().spriteything;
+		Assert.True(blade.renderer.enabled && blade.audio.isPlaying);
+		level.Run(0.1f);
+		EngineHost.Trigger(bear.Hotspot, head, "Enter");
+		for (int i = 0; i < 30; i++) {
+			EngineHost.Trigger(bear.Hotspot, rope.ropes[rope.ropes.Count - 1], "Exit");
+		}
+		Assert.Equal(26, rope.ropes.Count);
+		Assert.Equal(rope.ropes[9].rigidbody2D, rope.ropes[10].GetComponent<HingeJoint2D>().connectedBody);
+		SpringJoint2D spring = level.Bear.GetComponent<SpringJoint2D>();
+		Assert.True(spring.enabled && spring.connectedBody == rope.ropes[24].rigidbody2D);
+		Assert.Equal(rope.ropes[3].transform.position, level.Rope.GetComponent<LineRenderer>().positions[6]);
+		EngineHost.Collide(head, Wall(0), "Enter", Vector2.right * -1, head.transform.position);
+		head.rigidbody2D.velocity = Vector2.zero;
+		Assert.True(head.rigidbody2D.isKinematic);
+		Press("reel", 0.03f);
+		Assert.Equal(3, bear.ropestate);
+		// The spring pulls the bear in; the stand-in simulates no joints.
+		level.Bear.transform.position = head.transform.position - Vector3.up;
+		level.Step();
+		Assert.True(bear.ropestate == 1 && !spring.enabled);
+	}
+
+	[Fact]
+	public void RopeLetsGoOnFireOrJumpAndHooksOnlyOutsideLayers11To14() {
+		Begin();
+		Rope rope = level.Rope.GetComponent<Rope>();
+		Press("fire", 0.03f);
+		GameObject head = rope.ropes[0];
+		foreach (int layer in new[] { 11, 13, 14 }) {
+			EngineHost.Collide(head, Wall(layer), "Enter", Vector2.right * -1, Vector2.zero);
+		}
+		Press("reel", 0.03f);
+		Assert.True(bear.ropestate == 2 && !head.rigidbody2D.isKinematic);
+		Press("fire", 0.03f);
+		Assert.Equal(1, bear.ropestate);
+		level.Step();
+		Press("fire", 0.03f);
+		Assert.True(bear.ropestate == 2 && head == null && rope.ropes.Count == 1);
+		Press("A", 0.03f);
+		Assert.Equal(1, bear.ropestate);
+	}
+
+	[Fact]
+	public void BladeHitsABaddyAndWithWTheOneUnderABigEye() {
+		PlayerPrefs.SetInt("W", 1);
+		GameObject egg = Level.Make("Egg", Vector3.zero, typeof(SpriteRenderer), typeof(EasterEgg));
+		egg.GetComponent<EasterEgg>().conditions = new GameObject[0];
+		GameObject eye = Level.Make("Eye", Vector3.zero, typeof(BoxCollider2D), typeof(BigEye));
+		GameObject[] baddies = { Level.Make("Baddy", Vector3.zero, typeof(BoxCollider2D), typeof(Baddy)), Level.Child(eye, "Baddy", Vector3.zero, typeof(Baddy)) };
+		foreach (GameObject baddy in baddies) {
+			baddy.GetComponent<Baddy>().maxhp = 1;
+			baddy.GetComponent<Baddy>().explosion = EngineHost.Prefab(new GameObject("Boom"));
+		}
+		Begin(false, 0.4f, egg, eye, baddies[0]);
+		Rope rope = level.Rope.GetComponent<Rope>();
+		Assert.Same(rope.Winrar, level.Rope.renderer.sharedMaterial);
+		Press("fire", 0.03f);
+		GameObject sword = rope.ropes[0].transform.GetChild(0).gameObject;
+		EngineHost.Trigger(sword, baddies[0], "Enter");
+		EngineHost.Trigger(sword, eye, "Enter");
+		level.Step();
+		Assert.True(baddies[0] == null && baddies[1] == null);
+	}
 }
