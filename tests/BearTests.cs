@@ -318,4 +318,40 @@ public class BearTests : EngineTest {
 		level.Step();
 		Assert.True(baddies[0] == null && baddies[1] == null);
 	}
+
+	// J9
+	[Fact]
+	public void HintsAreTypedAndChainAsTheStepsSay() {
+		Begin();
+		TextMesh text = bear.rudetext.GetComponent<TextMesh>();
+		bear.textsequence = 0;
+		level.Run(0.3f);
+		Assert.InRange(text.text.Length, 5, 15);
+		Assert.StartsWith(text.text, "It smells of death in here!");
+		level.Run(2.4f);
+		Assert.Equal(3, bear.textsequence);
+		level.Run(3);
+		Assert.Equal("I can burn corpses away! Just aim and click!", text.text);
+		Assert.True(bear.textsequence == 4 && !bear.rudetext.renderer.enabled);
+	}
+
+	[Fact]
+	public void Steps18And27RunOnceAnd15FreesAHeldFairy() {
+		GameObject crypt = Level.Make("Crypt", Vector3.zero, typeof(Firsttrigger));
+		Firsttrigger first = crypt.GetComponent<Firsttrigger>();
+		first.Crypttext = Level.Child(crypt, "Text", Vector3.zero, typeof(TextMesh), typeof(Renderer));
+		Begin(false, 0.4f, crypt);
+		int[] steps = { 18, 27, 18, 27 }, next = { 19, 28, 24, 24 };
+		for (int i = 0; i < 4; i++) {
+			bear.textsequence = steps[i];
+			level.Run(0.1f);
+			Assert.Equal(next[i], bear.textsequence);
+			Assert.Equal(i < 2, bear.rudetext.renderer.enabled);
+		}
+		Fairy fairy = level.Fairy.GetComponent<Fairy>();
+		fairy.start = true;
+		bear.textsequence = 15;
+		level.Step();
+		Assert.True(!fairy.start && first.textsequence == 12 && bear.textsequence == 16);
+	}
 }
