@@ -4,8 +4,8 @@
  * overlays, a few tiles with the Tiler and ColliderCreator, the bear with every object, sprite and
  * prefab its fields name, the rope, the fairy and Claire. Everything starts inactive so that the
  * fields can be set first; Activate wakes it in the order the scripts rely on, the bear last.
- * Step runs one frame and reports the bear's contact with the floor, the part of the engine's
- * collision system that the start needs.
+ * After each physics step it reports the contacts of the bear and Claire with the floor, the part
+ * of the engine's collision system that the start needs.
  */
 using System;
 using System.Collections.Generic;
@@ -55,6 +55,7 @@ public class Level {
 		FloorTop = floory + Snap.scale / 2f;
 
 		Claire = Root("Claire", new Vector3(27, FloorTop + 0.5f, 0), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Claire));
+		Claire.layer = 8;
 		Claire claire = Claire.GetComponent<Claire>();
 		claire.THEclaire = true;
 		claire.walkingleft = Sprites("claireleft", 4);
@@ -72,6 +73,7 @@ public class Level {
 		fairy.leftones = Sprites("fairyleft", 4);
 		fairy.rightones = Sprites("fairyright", 4);
 
+		EngineHost.contacts = Contacts;
 		Rope = Root("Rope", Vector3.zero, typeof(LineRenderer), typeof(Rope));
 		Rope.GetComponent<Rope>().ropepiece = RopePiece();
 		Rope.GetComponent<Rope>().Winrar = new Material();
@@ -149,10 +151,13 @@ public class Level {
 		}
 	}
 
-	/// <summary>One frame, then the contacts of the bear and Claire with the floor, as the
-	/// collision system reports them.</summary>
+	/// <summary>One frame.</summary>
 	public void Step() {
 		EngineHost.Frame();
+	}
+
+	/// <summary>The contacts of the bear and Claire with the floor, as the collision system reports them.</summary>
+	void Contacts() {
 		if (Floor == null) {
 			foreach (BoxCollider2D box in UnityEngine.Object.FindObjectsOfType(typeof(BoxCollider2D))) {
 				if (box.name.StartsWith("CH")) {
@@ -176,8 +181,8 @@ public class Level {
 		bool over = p.x >= floor.min.x && p.x <= floor.max.x;
 		if (over && p.y - 0.5f <= FloorTop && body.velocity.y <= 0) {
 			go.transform.position = new Vector3(p.x, FloorTop + 0.5f, p.z);
-			body.velocity = new Vector2(body.velocity.x, 0);
 			EngineHost.Collide(go, Floor, grounded.Contains(go) ? "Stay" : "Enter", new Vector2(0, 1), new Vector2(p.x, FloorTop));
+			body.velocity = new Vector2(body.velocity.x, Mathf.Max(0, body.velocity.y));
 			grounded.Add(go);
 		}
 		else if (grounded.Contains(go) && p.y - 0.5f > FloorTop + 0.05f) {

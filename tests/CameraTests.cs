@@ -30,6 +30,8 @@ public class CameraTests : CompanionTest {
 	[Fact]
 	public void ShakenCameraEasesBackUprightOrTurned() {
 		Wake(false);
+		RunUntil(() => !Pan.pan);
+		level.Step();
 		Vector3 rest = Camera.position;
 		Vlambeer.Screenshake(rest + new Vector3(2, 0, 0), 1);
 		Assert.Equal(rest - new Vector3(1, 0, 0), Camera.position);

@@ -14,10 +14,8 @@ public abstract class CompanionTest : EngineTest {
 
 	protected void Wake(bool intro, params GameObject[] extras) {
 		level = new Level(intro);
-		level.Camera.GetComponent<OnlineHandler>().enabled = false;
 		level.Activate(extras);
-		// One physics step a frame, so that the floor contact, reported each frame, holds the bear
-		// at every step as Unity's collision response would.
+		// One physics step a frame, so that a frame's moves can be read step by step.
 		Application.targetFrameRate = 50;
 		level.Step();
 		bear = level.Bear.GetComponent<RudeBear>();

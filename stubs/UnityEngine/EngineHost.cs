@@ -18,6 +18,8 @@ namespace UnityEngine
 		/// <summary>Every line logged, as "Log: ...", "Warning: ..." or "Error: ...".</summary>
 		public static readonly List<string> log = new List<string>();
 		public static bool echo = true;
+		/// <summary>The host's collision system: called after each physics step to report contacts.</summary>
+		public static Action contacts;
 
 		/// <summary>Empties the scene and restores time, input, layers and screen to their start.</summary>
 		public static void Reset()
@@ -25,6 +27,7 @@ namespace UnityEngine
 			scene.Clear();
 			pendingDestroys.Clear();
 			log.Clear();
+			contacts = null;
 			frameTime = fixedTime = 0;
 			frameCount = 0;
 			Time.time = Time.deltaTime = 0;
@@ -95,6 +98,7 @@ namespace UnityEngine
 				Starts();
 				Call("FixedUpdate");
 				foreach (Rigidbody2D body in Object.FindObjectsOfType(typeof(Rigidbody2D))) body.Step(Time.fixedDeltaTime);
+				if (contacts != null) contacts();
 			}
 			Time.time = frameTime;
 			Time.deltaTime = dt * Time.timeScale;
