@@ -364,8 +364,8 @@ namespace UnityEngine
 
 		static Collision2D Collision(GameObject other, GameObject self, Vector2 normal, Vector2 point, Vector2 relative)
 		{
-			ContactPoint2D contact = new ContactPoint2D { point = point, normal = normal, collider = other.collider2D, otherCollider = self.collider2D };
-			return new Collision2D { collider = other.collider2D, rigidbody = other.rigidbody2D, contacts = new ContactPoint2D[] { contact }, relativeVelocity = relative };
+			ContactPoint2D contact = new ContactPoint2D { point = point, normal = normal, collider = other.collider2D };
+			return new Collision2D { other = other, collider = other.collider2D, contacts = new ContactPoint2D[] { contact }, relativeVelocity = relative };
 		}
 
 		/// <summary>Reports a trigger contact (phase Enter, Stay or Exit) between a and b, to both.</summary>

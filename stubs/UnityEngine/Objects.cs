@@ -186,9 +186,7 @@ namespace UnityEngine
 		internal Coroutine(IEnumerator routine) { this.routine = routine; }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
-
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
@@ -18,12 +16,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		internal Vector2 force;
 
-		public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-		public void AddForce(Vector2 f, ForceMode2D mode)
-		{
-			if (mode == ForceMode2D.Force) force += f;
-			else velocity += f / mass;
-		}
+		public void AddForce(Vector2 f) { force += f; }
 
 		internal void Step(float dt)
 		{
@@ -47,7 +40,6 @@ namespace UnityEngine
 	public class PhysicsMaterial2D : Object
 	{
 		public float bounciness;
-		public float friction = 0.4f;
 	}
 
 	public class Collider2D : Behaviour
@@ -130,16 +122,15 @@ namespace UnityEngine
 		public Vector2 point;
 		public Vector2 normal;
 		public Collider2D collider;
-		public Collider2D otherCollider;
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Rigidbody2D rigidbody;
 		public ContactPoint2D[] contacts;
 		public Vector2 relativeVelocity;
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody.gameObject; } }
+		internal GameObject other;
+		public GameObject gameObject { get { return other; } }
 		public Transform transform { get { return gameObject.transform; } }
 	}
 
@@ -147,7 +138,6 @@ namespace UnityEngine
 	{
 		public Vector2 point;
 		public Vector2 normal;
-		public float fraction;
 		public Collider2D collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -195,7 +185,6 @@ namespace UnityEngine
 					best.collider = c;
 					best.point = origin + d * t;
 					best.normal = normal;
-					best.fraction = float.IsInfinity(distance) ? 0 : t / distance;
 				}
 			}
 			return best;

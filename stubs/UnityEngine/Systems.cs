@@ -134,7 +134,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			HttpClient client = Client();
 			task = Task.Run(async () =>
 			{
@@ -172,7 +171,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return isDone ? failure : null; } }
 		public string text { get { return isDone && body != null ? body : ""; } }
