@@ -57,7 +57,7 @@ public class OnlineTests : EngineTest, IDisposable {
 	static void Until(params string[] lines) {
 		for (int i = 0; i < 500 && !lines.All(line => EngineHost.log.Contains("Log: " + line)); i++) {
 			EngineHost.Frame();
-			Thread.Sleep(10);
+			Thread.Sleep(17);
 		}
 		Assert.All(lines, line => Assert.Contains("Log: " + line, EngineHost.log));
 	}

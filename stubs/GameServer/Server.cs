@@ -51,7 +51,7 @@ namespace GameServer
 					while (true)
 					{
 						TcpClient client = listener.AcceptTcpClient();
-						ThreadPool.QueueUserWorkItem(_ => Serve(client));
+						new Thread(() => Serve(client)) { IsBackground = true }.Start();
 					}
 				}
 				catch (SocketException) { }
