@@ -88,7 +88,6 @@ public class Level {
 		bear.layer = 8;
 		RudeBear rb = bear.GetComponent<RudeBear>();
 		rb.intro = intro;
-		rb.Breadcrumbs = new List<GameObject>();
 		rb.breadcrumb = Prefab("breadcrumb");
 		rb.Hotspot = Child(bear, "Hotspot", new Vector3(0.3f, 0.2f, 0), typeof(BoxCollider2D), typeof(Hotspot));
 		rb.Hotspot.collider2D.isTrigger = true;

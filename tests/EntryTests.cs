@@ -1,41 +1,23 @@
 // J14 Entry, J27 name and message entry, J28 Corpse, on the level that example/Level.cs builds.
 using System;
-using System.Collections.Concurrent;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 public class EntryTests : EngineTest, IDisposable {
-	// The web requests go to a loopback listener through http_proxy; it records each request line
-	// and closes the connection, so nothing leaves the machine.
-	static readonly ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
-	static readonly TcpListener listener = Listen();
+	// The web requests go through http_proxy to the server stand-in, which records each one.
+	readonly GameServer.Server server = new GameServer.Server(0);
 	readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
 
 	public EntryTests() {
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+		server.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
 	}
 
 	public new void Dispose() {
+		server.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", proxy);
 		base.Dispose();
-	}
-
-	static TcpListener Listen() {
-		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-		server.Start();
-		Task.Run(() => {
-			while (true) {
-				using (TcpClient client = server.AcceptTcpClient()) {
-					requests.Enqueue(new StreamReader(client.GetStream()).ReadLine());
-				}
-			}
-		});
-		return server;
 	}
 
 	Level level;
@@ -143,7 +125,7 @@ public class EntryTests : EngineTest, IDisposable {
 		level.Step();
 		Assert.False(Message.renderer.enabled);
 		Assert.True(level.Fader.guiTexture.enabled);
-		Assert.True(SpinWait.SpinUntil(() => Array.Exists(requests.ToArray(), r => r.Contains("addcorpse.php?") && r.Contains("&msg=hi&name=Guest")), 5000));
+		Assert.True(SpinWait.SpinUntil(() => { lock (server.requests) { return server.requests.Exists(r => r.Contains("addcorpse.php?") && r.Contains("&msg=hi&name=Guest")); } }, 5000));
 	}
 
 	[Fact]

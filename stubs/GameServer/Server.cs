@@ -56,6 +56,7 @@ namespace GameServer
 				}
 				catch (SocketException) { }
 				catch (ObjectDisposedException) { }
+				catch (InvalidOperationException) { }
 			}) { IsBackground = true }.Start();
 		}
 
