@@ -47,7 +47,7 @@ namespace UnityEngine
 		public bool isTrigger;
 		public PhysicsMaterial2D sharedMaterial;
 
-		/// <summary>The shape's corners in world space (circles leave this null).</summary>
+		/// <summary>The shape's corners in world space.</summary>
 		internal virtual Vector2[] WorldPolygon() { return null; }
 
 		public Bounds bounds
