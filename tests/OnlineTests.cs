@@ -26,30 +26,19 @@ public class OnlineTests : EngineTest, IDisposable {
 		base.Dispose();
 	}
 
-	/// <summary>A fresh run: the bear at (3, 4), torches for switches 5 and 6, a grafitti for 5, and
-	/// OnlineHandler on the camera with the BearCorpse prefab.</summary>
+	/// <summary>A fresh run of the level, with torches for switches 5 and 6 and a grafitti for 5.</summary>
 	static Torch[] Run() {
 		EngineHost.Reset();
-		RudeBear.Bear = Make("Bear", new Vector3(3, 4, 0), typeof(RudeBear), typeof(BoxCollider2D)).GetComponent<RudeBear>();
-		GameObject corpse = Make("BearCorpse", Vector3.zero, typeof(Corpse), typeof(Rigidbody2D), typeof(SpriteRenderer));
-		corpse.rigidbody2D.isKinematic = true;
-		Make("Text", Vector3.zero, typeof(TextMesh)).transform.parent = corpse.transform;
-		corpse.SetActive(true);
-		EngineHost.Prefab(corpse);
+		Level level = new Level();
 		Torch[] torches = new Torch[2];
 		for (int i = 0; i < 2; i++) {
-			GameObject torch = Make("Torch", Vector3.zero, typeof(Torch), typeof(Trigger), typeof(SpriteRenderer), typeof(BoxCollider2D));
-			torch.GetComponent<Trigger>().trigger = 5 + i;
-			torches[i] = torch.GetComponent<Torch>();
+			torches[i] = Make("Torch", Vector3.zero, typeof(Torch), typeof(Trigger), typeof(SpriteRenderer), typeof(BoxCollider2D)).GetComponent<Torch>();
+			torches[i].GetComponent<Trigger>().trigger = 5 + i;
 			torches[i].lit = new Sprite();
-			torch.SetActive(true);
 		}
 		GameObject grafitti = Make("Grafitti", Vector3.zero, typeof(Grafitti), typeof(TextMesh), typeof(Renderer));
 		grafitti.GetComponent<Grafitti>().trigger = 5;
-		grafitti.SetActive(true);
-		GameObject camera = Make("Main Camera", Vector3.zero, typeof(OnlineHandler));
-		camera.GetComponent<OnlineHandler>().BearCorpse = corpse;
-		camera.SetActive(true);
+		level.Activate(torches[0].gameObject, torches[1].gameObject, grafitti);
 		return torches;
 	}
 
@@ -70,7 +59,7 @@ public class OnlineTests : EngineTest, IDisposable {
 		Corpse[] corpses = UnityEngine.Object.FindObjectsOfType(typeof(Corpse)) as Corpse[];
 		Assert.Equal(messages, corpses.Select(corpse => corpse.message));
 		Assert.All(corpses, corpse => Assert.Equal("Guest", corpse.name));
-		Assert.All(corpses, corpse => Assert.Equal(new Vector3(3, 4, 0), corpse.transform.position));
+		Assert.All(corpses, corpse => Assert.Equal(new Vector3(30, 199.25f, 0), corpse.transform.position));
 	}
 
 	static void AssertSwitched(Torch[] torches, params bool[] switched) {
@@ -89,7 +78,7 @@ public class OnlineTests : EngineTest, IDisposable {
 		Until("Getting Corpses");
 		OnlineHandler.Handler.StartCoroutine(OnlineHandler.Handler.AddCorpse("hi there"));
 		Until("Added corpse");
-		Assert.EndsWith("&hash=" + Sha1("34hi thereGuestYOUR_PRIVATE_KEY"), server.requests.Last());
+		Assert.EndsWith("&hash=" + Sha1("30199.25hi thereGuestYOUR_PRIVATE_KEY"), server.requests.Last());
 		Run();
 		Until("Getting Corpses");
 		AssertCorpses("hi there");
