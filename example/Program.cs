@@ -16,7 +16,10 @@ public static class Program {
 		Typed claire = new Typed("Claire", level.Claire.transform.GetChild(0).GetComponent<TextMesh>());
 		Typed bear = new Typed("Bear", level.Bear.GetComponent<RudeBear>().rudetext.GetComponent<TextMesh>());
 		bool hinted = false;
+		// Frames run at the pace of the clock, as the game's would, so the web has time to answer.
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		for (int frame = 0; Time.time < 22; frame++) {
+			System.Threading.Thread.Sleep(Math.Max(0, (int)(Time.time * 1000 - clock.ElapsedMilliseconds)));
 			float t = Time.time;
 			if (t > 16 && !hinted) {
 				// A hint from the bear, as the level's triggers would start one.
