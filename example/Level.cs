@@ -190,12 +190,9 @@ public class Level {
 		}
 	}
 
-	/// <summary>Runs Step for a span of time at the frame rate in force.</summary>
+	/// <summary>Runs frames for a span of time at the frame rate in force.</summary>
 	public void Run(float seconds) {
-		int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
-		for (int i = Mathf.RoundToInt(seconds * rate); i > 0; i--) {
-			Step();
-		}
+		EngineHost.Run(seconds);
 	}
 
 	GameObject Root(string name, Vector3 position, params Type[] components) {

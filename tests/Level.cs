@@ -1,4 +1,4 @@
-// Shared test helper: a fresh engine, fresh preferences and small scene-building shortcuts.
+// Shared test base: a fresh engine and fresh preferences for each test.
 using System;
 using System.IO;
 using UnityEngine;
@@ -16,14 +16,5 @@ public abstract class EngineTest : IDisposable {
 
 	public void Dispose() {
 		File.Delete(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS"));
-	}
-
-	/// <summary>An inactive object with components of the given types, under parent if any.</summary>
-	protected static GameObject Make(string name, Vector3 position, params Type[] components) {
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.position = position;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
 	}
 }

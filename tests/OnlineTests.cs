@@ -32,11 +32,11 @@ public class OnlineTests : EngineTest, IDisposable {
 		Level level = new Level();
 		Torch[] torches = new Torch[2];
 		for (int i = 0; i < 2; i++) {
-			torches[i] = Make("Torch", Vector3.zero, typeof(Torch), typeof(Trigger), typeof(SpriteRenderer), typeof(BoxCollider2D)).GetComponent<Torch>();
+			torches[i] = Level.Make("Torch", Vector3.zero, typeof(Torch), typeof(Trigger), typeof(SpriteRenderer), typeof(BoxCollider2D)).GetComponent<Torch>();
 			torches[i].GetComponent<Trigger>().trigger = 5 + i;
 			torches[i].lit = new Sprite();
 		}
-		GameObject grafitti = Make("Grafitti", Vector3.zero, typeof(Grafitti), typeof(TextMesh), typeof(Renderer));
+		GameObject grafitti = Level.Make("Grafitti", Vector3.zero, typeof(Grafitti), typeof(TextMesh), typeof(Renderer));
 		grafitti.GetComponent<Grafitti>().trigger = 5;
 		level.Activate(torches[0].gameObject, torches[1].gameObject, grafitti);
 		return torches;

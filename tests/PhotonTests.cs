@@ -4,7 +4,7 @@ using Xunit;
 
 public class PhotonTests : EngineTest {
 	static void Join() {
-		Make("photon", Vector3.zero, typeof(PhotonManager)).SetActive(true);
+		Level.Make("photon", Vector3.zero, typeof(PhotonManager)).SetActive(true);
 		EngineHost.Run(0.1f);
 	}
 

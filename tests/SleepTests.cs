@@ -5,7 +5,7 @@ using Xunit;
 public class SleepTests : EngineTest {
 	[Fact]
 	public void SleepRestoresTheOldTimeScaleAndIgnoresCallsWhileFrozen() {
-		Make("vlambeer", Vector3.zero, typeof(Vlambeer)).SetActive(true);
+		Level.Make("vlambeer", Vector3.zero, typeof(Vlambeer)).SetActive(true);
 		EngineHost.Run(0.1f);
 		Time.timeScale = 0.5f;
 		Vlambeer.Sleep(2);

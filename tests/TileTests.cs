@@ -9,7 +9,7 @@ public class TileTests : EngineTest {
 	readonly List<GameObject> scene = new List<GameObject>();
 
 	GameObject Tile(string walltype, float column, float row) {
-		GameObject go = Make(walltype, new Vector3(column * tile, row * tile, 0), typeof(SpriteRenderer), typeof(Snap));
+		GameObject go = Level.Make(walltype, new Vector3(column * tile, row * tile, 0), typeof(SpriteRenderer), typeof(Snap));
 		go.GetComponent<Snap>().walltype = walltype;
 		scene.Add(go);
 		return go;
@@ -17,7 +17,7 @@ public class TileTests : EngineTest {
 
 	/// <summary>A Tiler whose sprite arrays each hold one sprite named after the array.</summary>
 	Tiler MakeTiler() {
-		Tiler tiler = Make("tiler", Vector3.zero, typeof(Tiler)).GetComponent<Tiler>();
+		Tiler tiler = Level.Make("tiler", Vector3.zero, typeof(Tiler)).GetComponent<Tiler>();
 		foreach (string array in new string[] { "chunk", "floortiles", "walltiles", "BL", "BR", "B", "anytile" })
 			typeof(Tiler).GetField(array).SetValue(tiler, new Sprite[] { new Sprite { name = array } });
 		scene.Add(tiler.gameObject);
@@ -25,7 +25,7 @@ public class TileTests : EngineTest {
 	}
 
 	ColliderCreator MakeCreator() {
-		ColliderCreator creator = Make("colliders", Vector3.zero, typeof(ColliderCreator)).GetComponent<ColliderCreator>();
+		ColliderCreator creator = Level.Make("colliders", Vector3.zero, typeof(ColliderCreator)).GetComponent<ColliderCreator>();
 		creator.BrickWallMaterial = new PhysicsMaterial2D { name = "wall" };
 		creator.BrickFloorMaterial = new PhysicsMaterial2D { name = "floor" };
 		creator.SpikesMaterial = new PhysicsMaterial2D { name = "spikes" };
@@ -73,10 +73,10 @@ public class TileTests : EngineTest {
 		GameObject floor = Tile("brickfloor", 1, 0), hanging = Tile("spikedown", 3, 5);
 		hanging.GetComponent<Snap>().overridelayer = true;
 		hanging.GetComponent<SpriteRenderer>().sortingOrder = 3;
-		GameObject background = Make("background", Vector3.zero, typeof(SpriteRenderer), typeof(BackgroundSnap));
-		GameObject trap = Make("trap", Vector3.zero, typeof(Rigidbody2D), typeof(SnapTrap));
+		GameObject background = Level.Make("background", Vector3.zero, typeof(SpriteRenderer), typeof(BackgroundSnap));
+		GameObject trap = Level.Make("trap", Vector3.zero, typeof(Rigidbody2D), typeof(SnapTrap));
 		trap.GetComponent<SnapTrap>().angularvelocity = 90;
-		scene.AddRange(new GameObject[] { background, trap, Make("trap without body", Vector3.zero, typeof(SnapTrap)) });
+		scene.AddRange(new GameObject[] { background, trap, Level.Make("trap without body", Vector3.zero, typeof(SnapTrap)) });
 		Play();
 
 		Assert.Equal(new object[] { 60, 1, 1f }, new object[] { Application.targetFrameRate, QualitySettings.vSyncCount, Time.timeScale });
