@@ -91,6 +91,9 @@ public class Level {
 		rb.breadcrumb = Prefab("breadcrumb");
 		rb.Hotspot = Child(bear, "Hotspot", new Vector3(0.3f, 0.2f, 0), typeof(BoxCollider2D), typeof(Hotspot));
 		rb.Hotspot.collider2D.isTrigger = true;
+		// Inside the bear's box, on a layer that meets the rope pieces and that the fairy's rays skip.
+		rb.Hotspot.layer = 10;
+		((BoxCollider2D)rb.Hotspot.collider2D).size = new Vector2(0.3f, 0.3f);
 		rb.rudetext = Child(bear, "rudetext", new Vector3(0, 2, 0), typeof(TextMesh), typeof(Renderer), typeof(rudetext));
 		rb.super = Child(bear, "super", Vector3.zero, typeof(SpriteRenderer));
 		rb.super.renderer.enabled = false;

@@ -161,7 +161,7 @@ public class OnlineHandler : MonoBehaviour {
                     string[] line = lines[i].Split(new char[] {','});
                     SpawnCorpse((float)double.Parse(line[0]), (float)double.Parse(line[1]), line[3], line[2]);
                 }
-            }catch (System.IO.DirectoryNotFoundException e){
+            }catch (System.IO.IOException e){
                 Debug.Log(e.Message);
             }
         }
@@ -278,7 +278,7 @@ public class OnlineHandler : MonoBehaviour {
 					string[] line = lines[i].Split (new char[]{','}); 
 					SetTrigger(int.Parse(line[0]),line[1]=="True",line[2]); 
 				} 
-			}catch (System.IO.DirectoryNotFoundException e){ 
+			}catch (System.IO.IOException e){ 
 				Debug.Log (e.Message); 
 			} 
 		}else{ 

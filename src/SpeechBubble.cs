@@ -73,7 +73,7 @@ public class SpeechBubble : MonoBehaviour {
 			}
 		}
 		
-		vertices[i++] = new Vector3(right, radius, -1);
+		vertices[i++] = new Vector3(right, bottom + radius, -1);
         vertices[i++] = new Vector3(right, top - radius, -1);
 
         float width = right - left;

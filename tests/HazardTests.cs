@@ -124,13 +124,16 @@ public class HazardTests : SceneTest {
 		Assert.True(missile == null && other == null && target == null && Found("boom(Clone)").Length == 3 && heli.rigidbody2D.velocity.x < -1);
 	}
 
-	[Fact]
-	public void LaserskullBeamBurnsAndDriftsAtTheBear() {
-		Laserskull skull = Body<Laserskull>(-2, 1, typeof(SpriteRenderer), typeof(LineRenderer));
+	// From the right, the beam passes the bear's Hotspot, which lies inside the bear's box.
+	[Theory]
+	[InlineData(-2)]
+	[InlineData(2)]
+	public void LaserskullBeamBurnsAndDriftsAtTheBear(float side) {
+		Laserskull skull = Body<Laserskull>(side, 1, typeof(SpriteRenderer), typeof(LineRenderer));
 		skull.sprites = Level.Sprites("skull", 2);
 		Play();
 		Step();
-		Assert.InRange(HP.hp, 380, 396);
+		Assert.InRange(HP.hp, 370, 396);
 		Run(2);
 		Assert.InRange(skull.transform.position.x, at.x - 0.5f, at.x + 0.5f);
 	}

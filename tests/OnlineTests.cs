@@ -112,6 +112,15 @@ public class OnlineTests : EngineTest, IDisposable {
 	}
 
 	[Fact]
+	public void AFirstOfflineStartLogsNoErrorAndSpawnsNoCorpse() {
+		server.Stop();
+		Run();
+		Until("Failed to load from web.", "Couldn't connect");
+		Assert.DoesNotContain(EngineHost.log, line => line.StartsWith("Error"));
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Corpse)));
+	}
+
+	[Fact]
 	public void ABadNumberInAReplyLoadsNothing() {
 		server.Answer("/addcorpse.php?x=3&y=four&msg=m&name=n&hash=" + Sha1("3fourmnYOUR_PRIVATE_KEY"));
 		server.Answer("/addevent.php?switch=5&switched=yes&name=n&hash=" + Sha1("5yesnYOUR_PRIVATE_KEY"));

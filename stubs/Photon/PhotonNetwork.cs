@@ -27,7 +27,7 @@ public static class PhotonNetwork {
 
 	public static bool ConnectUsingSettings(string version) {
 		if (connectionStateDetailed != PeerState.PeerCreated) {
-			Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'PeerCreated'. Current state: " + connectionStateDetailed);
+			Debug.LogWarning("Photon: no new connection, the client is already " + connectionStateDetailed);
 			return false;
 		}
 		gameVersion = version;
@@ -38,7 +38,7 @@ public static class PhotonNetwork {
 
 	public static bool JoinLobby(TypedLobby typedLobby) {
 		if (connectionStateDetailed != PeerState.ConnectedToMaster) {
-			Debug.LogWarning("JoinLobby() failed. Current state: " + connectionStateDetailed);
+			Debug.LogWarning("Photon: no lobby to join while the client is " + connectionStateDetailed);
 			return false;
 		}
 		lobby = typedLobby;
@@ -49,7 +49,7 @@ public static class PhotonNetwork {
 
 	public static bool JoinOrCreateRoom(string name, RoomOptions options, TypedLobby typedLobby) {
 		if (connectionStateDetailed != PeerState.ConnectedToMaster && connectionStateDetailed != PeerState.JoinedLobby) {
-			Debug.LogWarning("JoinOrCreateRoom() failed. Current state: " + connectionStateDetailed);
+			Debug.LogWarning("Photon: no room to join while the client is " + connectionStateDetailed);
 			return false;
 		}
 		roomName = name;
