@@ -1,8 +1,8 @@
 /*
  * The main camera's script. It follows the bear; after Vlambeer.Screenshake has knocked it away
  * and set pan, it eases its position and tilt back (turned 180 while the bear is inverted) and
- * clears pan. mod scales how much of the level it shows, and lockedon and Target hold the lock
- * that the fairy's laser aims at.
+ * clears pan. mod scales how much of the level it shows. A click on a corpse locks on to it:
+ * lockedon and Target hold the lock that the fairy's laser aims at, and the locked corpse pulses.
  */
 using UnityEngine;
 
@@ -21,6 +21,21 @@ public class Camerapan : MonoBehaviour {
 	public void TargetDestroyed() {
 		lockedon = 0;
 		Target = null;
+	}
+
+	void Update () {
+		if (Input.GetMouseButtonDown(0)) {
+			// A zero-length ray from the clicked point finds the collider that holds it.
+			RaycastHit2D hit = Physics2D.Raycast(GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			if (hit.collider != null && hit.collider.GetComponent<Corpse>() != null) {
+				if (Target != null) {
+					Target.GetComponent<Corpse>().pulsing = false;
+				}
+				Target = hit.collider.gameObject;
+				lockedon = 1;
+				Target.GetComponent<Corpse>().pulseon();
+			}
+		}
 	}
 
 	void FixedUpdate () {

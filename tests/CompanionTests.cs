@@ -102,18 +102,8 @@ public class CompanionTests : CompanionTest {
 		level.Step();
 		Assert.Equal(0.92f, corpse.transform.localScale.z, 4);
 		Assert.Equal(0.92f * 0.92f * 0.92f, corpse.rigidbody2D.mass, 4);
-		// Following, locked on a pulsing corpse: the beam goes at it, whatever the stick says.
-		SetAxis("Fairy", 0);
-		SetAxis("Laserx", 0);
-		SetAxis("Lasery", 1);
-		Camerapan pan = level.Camera.GetComponent<Camerapan>();
-		pan.lockedon = 1;
-		pan.Target = corpse;
-		corpse.GetComponent<Corpse>().pulsing = true;
 		RunUntil(() => corpse == null);
 		Assert.Equal(0.28f, corpse.transform.localScale.z, 4);
-		Assert.Equal(0, pan.lockedon);
-		Assert.Null(pan.Target);
 	}
 
 	[Fact]

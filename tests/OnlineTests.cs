@@ -1,4 +1,4 @@
-// J25 corpses and J26 switch events: online against the stand-in server, offline through the files.
+// J25 corpses, with the camera locking on one (J3), and J26 switch events: online against the stand-in server, offline through the files.
 using System;
 using System.IO;
 using System.Linq;
@@ -118,6 +118,38 @@ public class OnlineTests : EngineTest, IDisposable {
 		Until("Failed to load from web.", "Couldn't connect");
 		Assert.DoesNotContain(EngineHost.log, line => line.StartsWith("Error"));
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Corpse)));
+	}
+
+	/// <summary>A click at a point of the world, where the main camera shows it (36 pixels a unit).</summary>
+	static void Click(Vector3 world) {
+		Vector3 d = world - Camera.main.transform.position;
+		EngineHost.Click(new Vector3(640 + 36 * d.x, 360 + 36 * d.y, 0));
+		EngineHost.Run(0.1f);
+	}
+
+	[Fact]
+	public void AClickedCorpseIsLockedOnPulsesAndBurnsUnderTheFairysLaser() {
+		foreach (string[] c in new[] { new[] { "33", "202", "first", "Ann" }, new[] { "26", "203", "second", "Bob" } }) {
+			server.Answer("/addcorpse.php?x=" + c[0] + "&y=" + c[1] + "&msg=" + c[2] + "&name=" + c[3] + "&hash=" + Sha1(string.Concat(c) + "YOUR_PRIVATE_KEY"));
+		}
+		Run();
+		Until("Getting Corpses");
+		Corpse[] corpses = UnityEngine.Object.FindObjectsOfType(typeof(Corpse)) as Corpse[];
+		Corpse first = corpses.Single(c => c.name == "Ann"), second = corpses.Single(c => c.name == "Bob");
+		Array.ForEach(corpses, c => c.rigidbody2D.gravityScale = 0);
+		Camerapan pan = Camera.main.GetComponent<Camerapan>();
+		Click(new Vector3(39, 202, 0));
+		Assert.True(pan.lockedon == 0 && pan.Target == null && !first.pulsing);
+		Click(first.transform.position);
+		TextMesh text = first.transform.GetChild(1).GetComponent<TextMesh>();
+		Assert.True(first.pulsing && text.text == "first" && text.renderer.enabled && pan.lockedon == 1 && pan.Target == first.gameObject);
+		Click(second.transform.position);
+		Assert.True(second.pulsing && !first.pulsing && !text.renderer.enabled && pan.Target == second.gameObject);
+		EngineHost.SetAxis("Lasery", 1);
+		for (int i = 0; i < 100 && second != null; i++) {
+			EngineHost.Frame();
+		}
+		Assert.True(second == null && first != null && pan.lockedon == 0 && pan.Target == null);
 	}
 
 	[Fact]
