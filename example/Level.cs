@@ -1,11 +1,11 @@
 /*
  * Builds the level that the scripts expect to find together, as a scene would hold it, since no
- * scene is shipped: the main camera with its texts and online handler, the health and fade
- * overlays, a few tiles with the Tiler and ColliderCreator, the bear with every object, sprite and
- * prefab its fields name, the rope, the fairy and Claire. Everything starts inactive so that the
- * fields can be set first; Activate wakes it in the order the scripts rely on, the bear last.
- * After each physics step it reports the contacts of the bear and Claire with the floor, the part
- * of the engine's collision system that the start needs.
+ * scene is shipped: the main camera with its texts and online handler, the multiplayer room's
+ * PhotonManager, the health and fade overlays, a few tiles with the Tiler and ColliderCreator, the
+ * bear with every object, sprite and prefab its fields name, the rope, the fairy and Claire.
+ * Everything starts inactive so that the fields can be set first; Activate wakes it in the order
+ * the scripts rely on, the bear last. After each physics step it reports the contacts of the bear
+ * and Claire with the floor, the part of the engine's collision system that the start needs.
  */
 using System;
 using System.Collections.Generic;
@@ -28,6 +28,7 @@ public class Level {
 		Child(Camera, "Message", new Vector3(0, 0, 5), typeof(TextMesh), typeof(Renderer));
 		Camera.GetComponent<OnlineHandler>().BearCorpse = BearCorpse();
 
+		Root("Photon", Vector3.zero, typeof(PhotonManager));
 		Health = Root("HP", new Vector3(0.5f, 0.5f, 0), typeof(GUITexture), typeof(AudioSource), typeof(HP));
 		Fader = Root("Fade", new Vector3(0.5f, 0.5f, 0), typeof(GUITexture), typeof(Fade));
 
@@ -143,8 +144,8 @@ public class Level {
 		return EngineHost.Prefab(piece);
 	}
 
-	/// <summary>Wakes the level in the order the scripts rely on: the camera, overlays, tiles,
-	/// Claire, the fairy, the rope, then the extras given, and the bear last.</summary>
+	/// <summary>Wakes the level in the order the scripts rely on: the camera, the room, overlays,
+	/// tiles, Claire, the fairy, the rope, then the extras given, and the bear last.</summary>
 	public void Activate(params GameObject[] extras) {
 		List<GameObject> order = new List<GameObject>(roots);
 		order.InsertRange(order.Count - 1, extras);

@@ -1,8 +1,9 @@
 /*
- * The start. No scene is shipped, so this builds the level that the scripts expect (Level.cs),
- * wakes it as Unity would load it, runs the intro and a short scripted walk and jump, and prints
- * what happened: the lines typed by Claire and the bear, the bear's position and health, and what
- * the online handler loaded.
+ * The start. No scene is shipped, so this builds the title screen (Title.cs), prints its texts and
+ * clicks its first button; when the game asks for level 1, it empties the scene and builds the
+ * level that the scripts expect (Level.cs), wakes it as Unity would load it, runs the intro and a
+ * short scripted walk and jump, and prints what happened: the lines typed by Claire and the bear,
+ * the bear's position and health, what the online handler loaded and the multiplayer room joined.
  */
 using System;
 using UnityEngine;
@@ -11,6 +12,23 @@ public static class Program {
 	public static void Main() {
 		EngineHost.echo = false;
 		PlayerPrefs.DeleteAll();
+		Title title = new Title();
+		title.Activate();
+		EngineHost.Run(0.5f);
+		foreach (GameObject text in title.Texts) {
+			Console.WriteLine(text == null ? "title: a text that shows once the game is won is gone" : "title: \"" + text.guiText.text + "\" at size " + text.guiText.fontSize);
+		}
+		// The player clicks the first button, again until a physics step has seen the click.
+		Vector3 button = title.Buttons[0].transform.position;
+		for (int i = 0; i < 10 && Application.requestedLevel != "1"; i++) {
+			EngineHost.Click(new Vector3(button.x * Screen.width, button.y * Screen.height, 0));
+			EngineHost.Frame();
+		}
+		if (Application.requestedLevel != "1") {
+			return;
+		}
+		Console.WriteLine("title: the first button loads level 1");
+		EngineHost.Reset();
 		Level level = new Level(true);
 		level.Activate();
 		Typed claire = new Typed("Claire", level.Claire.transform.GetChild(0).GetComponent<TextMesh>());
@@ -36,11 +54,12 @@ public static class Program {
 			}
 		}
 		foreach (string line in EngineHost.log) {
-			if (line.Contains("web") || line.Contains("connect") || line.Contains("Getting")) {
+			if ((line.Contains("web") || line.Contains("connect") || line.Contains("Getting")) && !line.Contains("Photon")) {
 				Console.WriteLine("online: " + line);
 			}
 		}
 		Console.WriteLine("corpses loaded: " + UnityEngine.Object.FindObjectsOfType(typeof(Corpse)).Length);
+		Console.WriteLine("multiplayer room: " + PhotonNetwork.roomName + " (" + PhotonNetwork.connectionStateDetailed + ") as " + PhotonNetwork.playerName);
 	}
 
 	/// <summary>Prints a text once it has stood unchanged for a sixth of a second.</summary>

@@ -1,10 +1,10 @@
-// J29: PhotonManager joins the multiplayer room on the Photon stand-in.
+// J29: the level's PhotonManager joins the multiplayer room on the Photon stand-in.
 using UnityEngine;
 using Xunit;
 
 public class PhotonTests : EngineTest {
 	static void Join() {
-		Level.Make("photon", Vector3.zero, typeof(PhotonManager)).SetActive(true);
+		new Level().Activate();
 		EngineHost.Run(0.1f);
 	}
 

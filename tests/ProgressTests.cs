@@ -100,32 +100,25 @@ public class ProgressTests : EngineTest, IDisposable {
 		Assert.True(pickups[1].transform.position.x == 10 && pickups[3] == null && pickups[4] == null);
 	}
 
-	// Texts of type 0 and 2, then buttons; at 60 fps frame 2 has the first fixed step.
-	static GameObject[] Title() {
-		GameObject[] all = new GameObject[4];
-		for (int i = 0; i < 4; i++) {
-			all[i] = Level.Make("Title", new Vector3(0.5f, 0.5f, 0), typeof(GUIText), typeof(GUITexture), typeof(Resizetext));
-			Resizetext text = all[i].GetComponent<Resizetext>();
-			text.type = i % 2 * 2;
-			text.tex = i > 1;
-			all[i].transform.localScale = Vector3.zero;
-			all[i].SetActive(true);
-		}
+	// The title screen of the start; at 60 fps frame 2 has the first fixed step.
+	static Title Title() {
+		Title title = new Title();
+		title.Activate();
 		EngineHost.Run(2 / 60f);
-		return all;
+		return title;
 	}
 
 	[Fact]
 	public void TitleSizesTextCountsTheVisitAndShowsWhatWasWon() {
-		GameObject[] title = Title();
+		Title title = Title();
 		string id = PlayerPrefs.GetString("n");
 		Assert.Matches("^[0-9]{10}$", id);
-		Assert.True(title[0].guiText.fontSize == 48 && title[1] == null);
+		Assert.True(title.Texts[0].guiText.fontSize == 48 && title.Texts[1] == null);
 		EngineHost.Reset();
 		PlayerPrefs.SetInt("W", 1);
 		PlayerPrefs.SetInt("C", 1);
 		title = Title();
-		Assert.True(PlayerPrefs.GetString("n") == id && title[0].guiText.text == "AND MY AXE" && title[1] != null);
+		Assert.True(PlayerPrefs.GetString("n") == id && title.Texts[0].guiText.text == "AND MY AXE" && title.Texts[1] != null);
 	}
 
 	static void Click(float x, float y) {
@@ -135,18 +128,15 @@ public class ProgressTests : EngineTest, IDisposable {
 
 	[Fact]
 	public void TitleButtonsHitTheirInsetAndSetG() {
-		GameObject[] title = Title();
-		title[3].SetActive(false);
+		Title();
 		PlayerPrefs.SetInt("G", 1);
 		PlayerPrefs.SetInt("8", 1);
-		Click(319, 340);
-		Click(640, 389);
+		Click(319, 252);
+		Click(640, 281);
 		Assert.Null(Application.requestedLevel);
-		Click(321, 332);
+		Click(321, 224);
 		Assert.True(Application.requestedLevel == "1" && PlayerPrefs.GetInt("G") == 0 && PlayerPrefs.GetInt("8") == 0);
-		title[2].SetActive(false);
-		title[3].SetActive(true);
-		Click(959, 388);
+		Click(959, 172);
 		Assert.Equal(1, PlayerPrefs.GetInt("G"));
 	}
 
