@@ -126,14 +126,15 @@ public class HazardTests : SceneTest {
 
 	// From the right, the beam passes the bear's Hotspot, which lies inside the bear's box.
 	[Theory]
-	[InlineData(-2)]
-	[InlineData(2)]
-	public void LaserskullBeamBurnsAndDriftsAtTheBear(float side) {
+	// From the left, the first step's beam still points away, so one hit fewer.
+	[InlineData(-2, 380)]
+	[InlineData(2, 370)]
+	public void LaserskullBeamBurnsAndDriftsAtTheBear(float side, int least) {
 		Laserskull skull = Body<Laserskull>(side, 1, typeof(SpriteRenderer), typeof(LineRenderer));
 		skull.sprites = Level.Sprites("skull", 2);
 		Play();
 		Step();
-		Assert.InRange(HP.hp, 370, 396);
+		Assert.InRange(HP.hp, least, 396);
 		Run(2);
 		Assert.InRange(skull.transform.position.x, at.x - 0.5f, at.x + 0.5f);
 	}
