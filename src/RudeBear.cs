@@ -958,6 +958,11 @@ public class RudeBear : MonoBehaviour {
 			Breadcrumbs[Breadcrumbs.Count - 1].name = "Zbread" + (Breadcrumbs.Count - 1);
 		}
 		textstuff();
+		// Half a second after a death, once the name is given, the message entry starts for the corpse.
+		if (displaytext && inputallowed) {
+			displaytext = false;
+			TextEntry.textentry.Go(2);
+		}
 		if (rigidbody2D != null) {
 			if (deadsies) {
 				if (rightface) {

@@ -92,7 +92,8 @@ public class EntryTests : EngineTest, IDisposable {
 		Dead();
 		Type("ab!c_1 ?defgh");
 		Assert.Equal("abc_1 de", Message.text);
-		TextEntry.textentry.Go(2);
+		Press(KeyCode.Return);
+		level.Run(0.5f);
 		Type("0123456789abcdefghijklmnopqrstuvwxyz");
 		Assert.Equal("0123456789abcdefghijklmno", Message.text);
 	}
@@ -112,12 +113,15 @@ public class EntryTests : EngineTest, IDisposable {
 	}
 
 	[Fact]
-	public void MessageReturnAddsTheCorpseAndFadesIn() {
-		level = new Level();
-		level.Activate();
+	public void AfterTheNameTheMessageEntryStartsAndItsReturnAddsTheCorpseAndFadesIn() {
+		Dead();
+		Type("Bob");
+		Press(KeyCode.Return);
+		Assert.False(Message.renderer.enabled);
 		level.Run(2);
+		Assert.True(Message.renderer.enabled);
+		Assert.Equal("_", Message.text);
 		Assert.False(level.Fader.guiTexture.enabled);
-		TextEntry.textentry.Go(2);
 		Press(KeyCode.Return);
 		Assert.True(Message.renderer.enabled);
 		Type("hi");
@@ -125,7 +129,9 @@ public class EntryTests : EngineTest, IDisposable {
 		level.Step();
 		Assert.False(Message.renderer.enabled);
 		Assert.True(level.Fader.guiTexture.enabled);
-		Assert.True(SpinWait.SpinUntil(() => { lock (server.requests) { return server.requests.Exists(r => r.Contains("addcorpse.php?") && r.Contains("&msg=hi&name=Guest")); } }, 5000));
+		Assert.True(SpinWait.SpinUntil(() => { lock (server.requests) { return server.requests.Exists(r => r.Contains("addcorpse.php?") && r.Contains("&msg=hi&name=Bob")); } }, 5000));
+		level.Run(1);
+		Assert.False(Message.renderer.enabled);
 	}
 
 	[Fact]
