@@ -28,7 +28,7 @@ public class Heliskull : MonoBehaviour {
 		if(active){
 			float angle = 180.0f/3.1415926f * Mathf.Atan2(rigidbody2D.velocity.y,rigidbody2D.velocity.x);
 			rigidbody2D.velocity += ((Vector2)(transform.position-RudeBear.Bear.transform.position).normalized) * -Vector2.Distance(transform.position, RudeBear.Bear.transform.position)/10;
-			rigidbody2D.angularVelocity = 0.1f*(angle-transform.rotation.eulerAngles.z)/(Time.fixedDeltaTime);
+			rigidbody2D.angularVelocity = 0.1f*Mathf.DeltaAngle(transform.rotation.eulerAngles.z, angle)/(Time.fixedDeltaTime);
 		}
 		else{
 			if(Vector2.Distance(transform.position, RudeBear.Bear.transform.position)<20)

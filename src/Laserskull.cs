@@ -29,7 +29,7 @@ public class Laserskull : MonoBehaviour {
 		rend.SetPosition(0,start+new Vector3(0,0,-0.1f));
 		float distance = 10;
 		RaycastHit2D hit = Physics2D.Raycast((Vector2)(start), (Vector2)(direction), Mathf.Infinity,~((1<<11)+(1<<12)));
-		if(hit.collider.gameObject == RudeBear.Bear.gameObject)
+		if(hit.collider != null && hit.collider.gameObject == RudeBear.Bear.gameObject)
 		{
 			HP.ReducePercent(2);
 		}

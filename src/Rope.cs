@@ -37,7 +37,8 @@ public class Rope : MonoBehaviour {
     {
         foreach (Baserope m in FindObjectsOfType(typeof(Baserope)) as Baserope[]){
             m.collider2D.enabled = on;
-            // The first and last pieces never get their hinge enabled here.
+            // The head never gets its hinge enabled here, nor a piece at maxcount-1, which the rope
+            // never reaches.
             if(m.GetComponent<Baserope>().index != 0 && m.GetComponent<Baserope>().index != maxcount-1){
                 m.GetComponent<HingeJoint2D>().enabled = on;
             }else{
@@ -67,7 +68,7 @@ public class Rope : MonoBehaviour {
             Create();
             ropes[0].GetComponent<Baserope>().startvector = Direction.normalized;
             ropes[0].rigidbody2D.velocity = Direction.normalized * 100;
-            ropes[0].transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(ropes[0].rigidbody2D.velocity.y, ropes[0].rigidbody2D.velocity.x) );
+            ropes[0].transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(ropes[0].rigidbody2D.velocity.y, ropes[0].rigidbody2D.velocity.x) * Mathf.Rad2Deg);
         }
         else if (RudeBear.Bear.ropestate == 1)
         {
@@ -80,7 +81,7 @@ public class Rope : MonoBehaviour {
                 Create();
                 ropes[0].GetComponent<Baserope>().startvector = Direction.normalized;
                 ropes[0].rigidbody2D.velocity = Direction.normalized * 80;
-                ropes[0].transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(ropes[0].rigidbody2D.velocity.y, ropes[0].rigidbody2D.velocity.x));
+                ropes[0].transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(ropes[0].rigidbody2D.velocity.y, ropes[0].rigidbody2D.velocity.x) * Mathf.Rad2Deg);
             }
 
         }
@@ -128,7 +129,7 @@ public class Rope : MonoBehaviour {
         // piece.
         if (!ropes[0].rigidbody2D.isKinematic)
         {
-            if (ropes.Count < maxcount)
+            if (ropes.Count < maxcount - 1)
             {
                 Vector3 spawnpos = RudeBear.Bear.Hotspot.transform.position;
                 GameObject piece = Instantiate(ropepiece, spawnpos, Quaternion.identity) as GameObject;

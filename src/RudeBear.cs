@@ -673,6 +673,7 @@ public class RudeBear : MonoBehaviour {
 		light2.GetComponent<ParticleSystem>().enableEmission = false;
 		
 		Setup();
+		Loadprefs(latestpreset());
 		inputallowed = true;
 	}
 	
@@ -1021,15 +1022,14 @@ public class RudeBear : MonoBehaviour {
 					}
 				}
 				if (gotflame) {
-					// divedown is never set, so the dive starts on every step the button is held
-					// in the air; DiveOn only plays its sound when the dive begins.
+					// The dive starts once per press in the air.
 					if (!grounded && (Input.GetAxis("dive") > 0.1f)) {
 						if (!divedown) {
 							DiveOn(true);
-							firedown = true;
+							divedown = true;
 						}
 					} else if (divedown) {
-						firedown = false;
+						divedown = false;
 					}
 				}
 				if (Input.GetAxisRaw("A") == 1) {
@@ -1157,7 +1157,7 @@ public class RudeBear : MonoBehaviour {
 			}
 			// The powered-up switch fires at the peak of an airborne jump, locks normal input and
 			// lifts the character by 10.
-			if (superinputallowed && apexreached && !grounded) {
+			if (superinputallowed && inputallowed && apexreached && !grounded) {
 				SaiyanSet();
 				inputallowed = false;
 				light1.GetComponent<ParticleSystem>().enableEmission = true;
@@ -1177,7 +1177,7 @@ public class RudeBear : MonoBehaviour {
 			// A dive overrides all motion with a fixed down-and-forward speed; only the facing can
 			// still change.
 			rigidbody2D.velocity = new Vector2(20 * (rightface ? 1 : -1), -50);
-			angle = (rightface) ? (transform.rotation.eulerAngles.z < 0 ? -330 : 30) : (transform.rotation.eulerAngles.z > 180 ? 330 : -30);
+			angle = (rightface) ? (transform.rotation.eulerAngles.z > 180 ? 390 : 30) : (transform.rotation.eulerAngles.z > 180 ? 330 : -30);
 		}
 		// Spins the body toward the target angle: the error (angle minus current z) divided by the
 		// fixed step would close the gap in one step, so the factor sets the share closed per

@@ -48,8 +48,8 @@ public class SpeechBubble : MonoBehaviour {
 				toplist.Add(new Vector3(xdisplacement, ydisplacement, -1));
 			}
 		}
-        vertices[i++] = new Vector3(radius, bottom, -1);
-        vertices[i++] = new Vector3(radius, top, -1);
+        vertices[i++] = new Vector3(left + radius, bottom, -1);
+        vertices[i++] = new Vector3(left + radius, top, -1);
 
         vertices[i++] = new Vector3(right - radius, bottom, -1);
         vertices[i++] = new Vector3(right - radius, top, -1);

@@ -83,12 +83,12 @@ public class TextEntry : MonoBehaviour {
 					char[] abc = Input.inputString.ToCharArray();
 					foreach (char Char in abc) {
 						if (char.IsLetterOrDigit(Char) || Char=='_' || Char==' ') {
-							if (!initialpress || Text.text == "Insomnia") {
+							if (!initialpress || Temp.ToString() == "Insomnia") {
 								print("blah");
 								initialpress = true;
 								// The first accepted key or backspace marks the prefilled text as
 								// replaced, so placeholder text is never merged with input.
-								Temp.Remove(0, Text.text.Length);
+								Temp.Remove(0, Temp.Length);
 							}
 							print(Char);
 								Temp.Append(Char);

@@ -140,14 +140,14 @@ public class Tiler : MonoBehaviour {
 				// Later checks override earlier ones, so three-sided tiles get B even when
 				// walltiles or floortiles matched first.
 				Sprite[] sprites = anytile;
-				if (!u && !d && !l && !r) {
-					sprites = chunk;
-				}
 				if (!u) {
 					sprites = floortiles;
 				}
 				if (!l && !r) {
 					sprites = walltiles;
+				}
+				if (!u && !d && !l && !r) {
+					sprites = chunk;
 				}
 				
 				if (u && r && !l && !d) {

@@ -107,7 +107,7 @@ public class WizardRopes : MonoBehaviour {
 			rightrope.GetComponent<LineRenderer>().SetPosition(1,rightend);
 
 			//raycast
-			RaycastHit2D Hit = Physics2D.Raycast(leftstart,end-leftstart, Vector2.Distance(end,leftstart),0);
+			RaycastHit2D Hit = Physics2D.Raycast(leftstart,end-leftstart, Vector2.Distance(end,leftstart),1<<8 | 1<<9);
 			if (Hit.collider!=null)
 			{
 				if (Hit.collider.gameObject==RudeBear.Bear.gameObject)
@@ -128,7 +128,7 @@ public class WizardRopes : MonoBehaviour {
 					Hit.collider.rigidbody2D.velocity=pushvector;
 				}
 			}
-			RaycastHit2D rightHit = Physics2D.Raycast(rightstart,rightend-rightstart, Vector2.Distance(rightend,rightstart),0);
+			RaycastHit2D rightHit = Physics2D.Raycast(rightstart,rightend-rightstart, Vector2.Distance(rightend,rightstart),1<<8 | 1<<9);
 			if (rightHit.collider!=null)
 			{
 				if (rightHit.collider.gameObject==RudeBear.Bear.gameObject)

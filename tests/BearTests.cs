@@ -217,14 +217,21 @@ public class BearTests : EngineTest {
 		Begin();
 		bear.superinputallowed = true;
 		Press("A", 0.05f);
+		float before = body.velocity.y;
+		for (int step = 0; step < 50 && !bear.super.renderer.enabled; step++) {
+			before = body.velocity.y;
+			level.Step();
+		}
+		Assert.True(body.velocity.y > before);
 		level.Run(0.4f);
 		Camerapan pan = level.Camera.GetComponent<Camerapan>();
 		Assert.Equal(new[] { 3f, 0.5f, 2f }, new[] { body.drag, bear.light1.particleSystem.startLifetime, pan.mod });
-		Assert.True(!bear.inputallowed && bear.light2.particleSystem.enableEmission && body.velocity.y > 10);
+		// Lifted once, the bear comes down again.
+		Assert.True(!bear.inputallowed && bear.light2.particleSystem.enableEmission && body.velocity.y <= 0);
 		Assert.True(bear.super.renderer.enabled && !level.Bear.renderer.enabled);
 		bear.SaiyanOff();
 		Assert.True(bear.inputallowed && !bear.super.renderer.enabled && level.Bear.renderer.enabled);
-		Assert.True(pan.mod == 1 && !bear.light1.particleSystem.enableEmission);
+		Assert.True(pan.mod == 1 && !bear.light1.particleSystem.enableEmission && body.drag == 5.292333f);
 	}
 
 	[Fact]
@@ -239,6 +246,7 @@ public class BearTests : EngineTest {
 		for (int hit = 1; hit <= 5; hit++) {
 			Assert.False(bear.deadsies);
 			EngineHost.Collide(level.Bear, shot, "Enter", Vector2.up, Vector2.zero);
+			level.Step();
 		}
 		Assert.True(bear.deadsies);
 		Assert.Equal(0, bear.light1.particleSystem.startLifetime, 3);
@@ -254,6 +262,7 @@ public class BearTests : EngineTest {
 		GameObject head = rope.ropes[0];
 		Vector3 way = (head.transform.position - bear.Hotspot.transform.position).normalized;
 		Assert.True(bear.ropestate == 2 && way.x > 0.8f && way.y > 0.4f);
+		Assert.Equal(Mathf.Atan2(way.y, way.x) * Mathf.Rad2Deg, head.transform.rotation.eulerAngles.z, 0);
 		GameObject blade = head.transform.GetChild(0).GetComponent<Sword>().spriteything;
 		Assert.True(blade.renderer.enabled && blade.audio.isPlaying);
 		level.Run(0.1f);
@@ -261,11 +270,14 @@ public class BearTests : EngineTest {
 		for (int i = 0; i < 30; i++) {
 			EngineHost.Trigger(bear.Hotspot, rope.ropes[rope.ropes.Count - 1], "Exit");
 		}
-		Assert.Equal(26, rope.ropes.Count);
+		// One piece short of maxcount (26) the rope stops, the bear sprung to its tail.
+		Assert.Equal(25, rope.ropes.Count);
 		Assert.Equal(rope.ropes[9].rigidbody2D, rope.ropes[10].GetComponent<HingeJoint2D>().connectedBody);
 		SpringJoint2D spring = level.Bear.GetComponent<SpringJoint2D>();
 		Assert.True(spring.enabled && spring.connectedBody == rope.ropes[24].rigidbody2D);
-		Assert.Equal(rope.ropes[3].transform.position, level.Rope.GetComponent<LineRenderer>().positions[6]);
+		Vector3[] line = level.Rope.GetComponent<LineRenderer>().positions;
+		Assert.Equal(rope.ropes[3].transform.position, line[6]);
+		Assert.True(line.Length == 51 && line[50] == bear.Hotspot.transform.position);
 		EngineHost.Collide(head, Wall(0), "Enter", Vector2.right * -1, head.transform.position);
 		head.rigidbody2D.velocity = Vector2.zero;
 		Assert.True(head.rigidbody2D.isKinematic);

@@ -85,6 +85,12 @@ public class EntryTests : EngineTest, IDisposable {
 		Assert.Equal("Bob", Message.text);
 		Type("x");
 		Assert.Equal("x", Message.text);
+		// "Insomnia" is cleared by the first of several keys in one frame.
+		PlayerPrefs.SetString("lastname", "Insomnia");
+		TextEntry.textentry.Go(1);
+		EngineHost.Type("Bob");
+		level.Step();
+		Assert.Equal("Bob", Message.text);
 	}
 
 	[Fact]

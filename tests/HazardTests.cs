@@ -137,6 +137,10 @@ public class HazardTests : SceneTest {
 		Assert.InRange(HP.hp, least, 396);
 		Run(2);
 		Assert.InRange(skull.transform.position.x, at.x - 0.5f, at.x + 0.5f);
+		// A beam that meets nothing burns nothing.
+		skull.transform.position += Vector3.up * 1000;
+		Run(0.1f);
+		Assert.DoesNotContain(log, line => line.StartsWith("Error"));
 	}
 
 	[Fact]
@@ -249,6 +253,20 @@ public class HazardTests : SceneTest {
 		Assert.True(wizard == null && Found("boom(Clone)").Length == 1);
 		Run(6);
 		Assert.Equal("0", Application.requestedLevel);
+	}
+
+	// Each rope alone, the other moved far off, sweeps across the bear and hurts it.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void EachWizardRopeHurtsTheBearItCrosses(bool left) {
+		WizardRopes wizard = Wizard();
+		(left ? wizard.rightrope : wizard.leftrope).transform.localPosition = Vector3.right * 1000;
+		Play();
+		for (int step = 0; step < 180 && HP.hp == 400; step++) {
+			Step();
+		}
+		Assert.True(HP.hp < 400);
 	}
 
 	[Fact]

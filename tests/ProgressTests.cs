@@ -270,6 +270,7 @@ public class ProgressTests : EngineTest, IDisposable {
 		Mesh mesh = all[0].GetComponent<MeshFilter>().mesh;
 		Assert.True(mesh.vertices.Length == 408 && mesh.triangles.Length == 3 * 406 && all[0].GetComponent<LineRenderer>().positions.Length == 401);
 		Assert.Equal(new Vector3(5, -1, -1), mesh.vertices[406]);
+		Assert.Equal(new Vector3(-4, -2, -1), mesh.vertices[202]);
 		Assert.True(font.material.mainTexture == all[1].renderer.material.mainTexture && !all[1].renderer.enabled && all[1].name == "&Grafitti7");
 		Assert.NotEqual(all[2].renderer.material.GetFloat("_StartSeed"), all[3].renderer.material.GetFloat("_StartSeed"));
 	}

@@ -94,7 +94,7 @@ public class TileTests : EngineTest {
 
 	[Fact]
 	public void SpriteFollowsBrickLinksAndAnEmptyArrayIsReported() {
-		MakeTiler().walltiles = new Sprite[0];
+		MakeTiler().chunk = new Sprite[0];
 		GameObject[,] block = new GameObject[3, 3];
 		for (int column = 0; column < 3; column++)
 			for (int row = 0; row < 3; row++) block[column, row] = Tile("brickwall", column, row);

@@ -219,6 +219,7 @@ namespace UnityEngine
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float DeltaAngle(float current, float target) { float d = (target - current) % 360; if (d > 180) d -= 360; else if (d < -180) d += 360; return d; }
 		public static float Clamp01(float f) { return f < 0 ? 0 : (f > 1 ? 1 : f); }
 	}
 
