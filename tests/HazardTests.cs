@@ -137,7 +137,7 @@ public class HazardTests : SceneTest {
 		Assert.InRange(HP.hp, least, 396);
 		Run(2);
 		Assert.InRange(skull.transform.position.x, at.x - 0.5f, at.x + 0.5f);
-		// A beam that meets nothing burns nothing.
+		// A beam that meets nothing logs no error.
 		skull.transform.position += Vector3.up * 1000;
 		Run(0.1f);
 		Assert.DoesNotContain(log, line => line.StartsWith("Error"));
