@@ -1,4 +1,4 @@
-// The bear (J4-J9): start, moves, deaths, super mode, rope and hints, driven through the level of
+// The bear: start, moves, deaths, super mode, rope and hints, driven through the level of
 // example/Level.cs with axes and the contacts the collision system would report.
 using System.Reflection;
 using UnityEngine;
@@ -40,7 +40,7 @@ public class BearTests : EngineTest {
 		return wall;
 	}
 
-	// J4
+	// Start
 	[Fact]
 	public void StartOutsideTheIntroHasTheTuningEveryPowerAndInput() {
 		Begin(false, 0);
@@ -78,7 +78,7 @@ public class BearTests : EngineTest {
 		Assert.True(power == null && whip == null);
 	}
 
-	// J5
+	// Moves
 	[Fact]
 	public void BearWalksWithFootstepsAndBreadcrumbsAndJumps() {
 		Begin();
@@ -166,7 +166,7 @@ public class BearTests : EngineTest {
 		Assert.True(body.velocity.x < -5 && !bear.rightface);
 	}
 
-	// J6
+	// Deaths
 	bool Shown() {
 		return (bool)typeof(RudeBear).GetField("displaytext", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bear);
 	}
@@ -211,7 +211,7 @@ public class BearTests : EngineTest {
 		}
 	}
 
-	// J7
+	// Super mode
 	[Fact]
 	public void SuperModeStartsAtTheApexAndEndsThroughSetup() {
 		Begin();
@@ -252,7 +252,7 @@ public class BearTests : EngineTest {
 		Assert.Equal(0, bear.light1.particleSystem.startLifetime, 3);
 	}
 
-	// J8
+	// Rope
 	[Fact]
 	public void RopeFiresTowardTheMouseGrowsHooksAndReelsIn() {
 		Begin();
@@ -331,7 +331,7 @@ public class BearTests : EngineTest {
 		Assert.True(baddies[0] == null && baddies[1] == null);
 	}
 
-	// J9
+	// Hints
 	[Fact]
 	public void HintsAreTypedAndChainAsTheStepsSay() {
 		Begin();

@@ -1,4 +1,4 @@
-// The camera and the game's feel (job J3): Camerapan, Vlambeer's shake and slow motion.
+// The camera and the game's feel: Camerapan, Vlambeer's shake and slow motion.
 using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;

@@ -1,4 +1,4 @@
-// The fairy, Claire and the intro (jobs J10-J13), driven through the level of example/Level.cs.
+// The fairy, Claire and the intro, driven through the level of example/Level.cs.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

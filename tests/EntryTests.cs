@@ -1,4 +1,4 @@
-// J14 Entry, J27 name and message entry, J28 Corpse, on the level that example/Level.cs builds.
+// Entry, name and message entry, Corpse, on the level that example/Level.cs builds.
 using System;
 using System.Threading;
 using UnityEngine;

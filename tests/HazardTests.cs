@@ -1,4 +1,4 @@
-// Health, damage, enemies and the wizard (J20-J23) beside the bear.
+// Health, damage, enemies and the wizard beside the bear.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J25 corpses, with the camera locking on one (J3), and J26 switch events: online against the stand-in server, offline through the files.
+// Corpses, with the camera locking on one, and switch events: online against the stand-in server, offline through the files.
 using System;
 using System.IO;
 using System.Linq;

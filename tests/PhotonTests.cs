@@ -1,4 +1,4 @@
-// J29: the level's PhotonManager joins the multiplayer room on the Photon stand-in.
+// The level's PhotonManager joins the multiplayer room on the Photon stand-in.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Platforms (J24) beside the bear.
+// Platforms beside the bear.
 using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;

@@ -1,4 +1,4 @@
-// J15-J19, J30, J31: altars, pickups, title screen, easter egg, crystals, music, effects.
+// Altars, pickups, title screen, easter egg, crystals, music, effects.
 using System;
 using UnityEngine;
 using Xunit;

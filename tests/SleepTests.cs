@@ -1,4 +1,4 @@
-// Vlambeer.Sleep (J3): time stands still for the frames asked and then runs at its old scale.
+// Vlambeer.Sleep: time stands still for the frames asked and then runs at its old scale.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J1 (tiles) and J2 (colliders): Tiler, Snap, BackgroundSnap, SnapTrap and ColliderCreator on
+// Tiles and colliders: Tiler, Snap, BackgroundSnap, SnapTrap and ColliderCreator on
 // scenes of Snap tiles, one tile being Snap.scale (2.5) wide.
 using System.Collections.Generic;
 using UnityEngine;
