@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Fade : MonoBehaviour {
 	bool go;
-	bool goo;
+	bool fadeout;
 	public static Fade fade;
 	void Awake() {
 		fade = this;
@@ -10,7 +10,7 @@ public class Fade : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		go = false;
-		goo = false;
+		fadeout = false;
 		// Starts at alpha 200 of 255 and fades out through Go.
 		guiTexture.enabled = false;
 		guiTexture.color = new Color32(255,255,255,200);
@@ -30,10 +30,10 @@ public class Fade : MonoBehaviour {
 	public void End() {
 		guiTexture.color = new Color32(0,0,0,00);
 		guiTexture.enabled = true;
-		goo = true;
+		fadeout = true;
 	}
 	void FixedUpdate () {
-		if(goo) {
+		if(fadeout) {
 			// Fade to black reaches alpha 0.9 after about 115 steps, then reloads scene 0.
 			guiTexture.color += new Color32(0,0,0,2);
 			if(guiTexture.color.a >=0.9f) {

@@ -366,8 +366,8 @@ public class RudeBear : MonoBehaviour {
 				// Frames between walk frames shrink with speed. At vertical speed 10 it is 10 - 3
 				// = 7 frames; at 33.3 or faster it reaches zero or below, so a frame advances
 				// every call.
-				float wattage = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.y))));
-				if (walkcounter >= wattage) {
+				float maxcounter = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.y))));
+				if (walkcounter >= maxcounter) {
 					if (currentframe == 2 || currentframe == 0) {
 						Playsound();
 					}
@@ -411,8 +411,8 @@ public class RudeBear : MonoBehaviour {
 						}
 					} else {
 						walkcounter++;
-						float wattage = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.x))));
-						if (walkcounter >= wattage) {
+						float maxcounter = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.x))));
+						if (walkcounter >= maxcounter) {
 							if (currentframe == 2 || currentframe == 0) {
 								Playsound();
 							}
@@ -813,8 +813,8 @@ public class RudeBear : MonoBehaviour {
 		} else {
 			if (holdingallowed != 0) {
 				walkcounter++;
-				float wattage = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.y))));
-				if (walkcounter >= wattage) {
+				float maxcounter = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.y))));
+				if (walkcounter >= maxcounter) {
 					if (currentframe == 2 || currentframe == 0) {
 						Playsound();
 					}
@@ -854,8 +854,8 @@ public class RudeBear : MonoBehaviour {
 						}
 					} else {
 						walkcounter++;
-						float wattage = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.x))));
-						if (walkcounter >= wattage) {
+						float maxcounter = ((10 - ((0.3f) * Mathf.Abs(rigidbody2D.velocity.x))));
+						if (walkcounter >= maxcounter) {
 							if (currentframe >= 4) {
 								currentframe = 0;
 							}

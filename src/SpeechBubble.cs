@@ -22,10 +22,10 @@ public class SpeechBubble : MonoBehaviour {
         vertices[i++] = new Vector3(left, bottom + radius, -1);
         vertices[i++] = new Vector3(left, top - radius, -1);
 
-		List<Vector3> rightlist = new List<Vector3>();
-		List<Vector3> leftlist = new List<Vector3>();
-		List<Vector3> toplist = new List<Vector3>();
-		List<Vector3> bottomlist = new List<Vector3>();
+		List<Vector3> bottomright = new List<Vector3>();
+		List<Vector3> bottomleft = new List<Vector3>();
+		List<Vector3> topleft = new List<Vector3>();
+		List<Vector3> topright = new List<Vector3>();
 		
 		for (int j = 0; j < radiuspoints*2; j++) {
 			if (j % 2 == 0) {
@@ -37,7 +37,7 @@ public class SpeechBubble : MonoBehaviour {
 				xdisplacement += left;
 				ydisplacement += bottom + radius;
          	   	vertices[i++] = new Vector3(xdisplacement, ydisplacement, -1);
-				leftlist.Add(new Vector3(xdisplacement, ydisplacement, -1));
+				bottomleft.Add(new Vector3(xdisplacement, ydisplacement, -1));
 			}
 			else {
 				float xdisplacement = radius * (j-1) / (radiuspoints * 2f);
@@ -45,7 +45,7 @@ public class SpeechBubble : MonoBehaviour {
 				xdisplacement += left;
 				ydisplacement += top - radius;
             	vertices[i++] = new Vector3(xdisplacement, ydisplacement, -1);
-				toplist.Add(new Vector3(xdisplacement, ydisplacement, -1));
+				topleft.Add(new Vector3(xdisplacement, ydisplacement, -1));
 			}
 		}
         vertices[i++] = new Vector3(left + radius, bottom, -1);
@@ -61,7 +61,7 @@ public class SpeechBubble : MonoBehaviour {
 				xdisplacement += right - radius;
 				ydisplacement += bottom + radius;
          	   	vertices[i++] = new Vector3(xdisplacement, ydisplacement, -1);
-				rightlist.Add(new Vector3(xdisplacement, ydisplacement, -1));
+				bottomright.Add(new Vector3(xdisplacement, ydisplacement, -1));
 			}
 			else {
 				float xdisplacement = radius * (j-1) / (radiuspoints * 2f);
@@ -69,7 +69,7 @@ public class SpeechBubble : MonoBehaviour {
 				xdisplacement += right - radius;
 				ydisplacement += top - radius;
             	vertices[i++] = new Vector3(xdisplacement, ydisplacement, -1);
-				bottomlist.Add(new Vector3(xdisplacement, ydisplacement, -1));
+				topright.Add(new Vector3(xdisplacement, ydisplacement, -1));
 			}
 		}
 		
@@ -105,26 +105,26 @@ public class SpeechBubble : MonoBehaviour {
         mesh.uv = uv;
         mesh.triangles = triangles;
 		
-		List<Vector3> milist = new List<Vector3>();
-		for (int j = 0; j < toplist.Count; j++) {
-				milist.Add(toplist[j]);
+		List<Vector3> outline = new List<Vector3>();
+		for (int j = 0; j < topleft.Count; j++) {
+				outline.Add(topleft[j]);
 		}
-		for (int j = 0; j < bottomlist.Count; j++) {
-				milist.Add(bottomlist[j]);
+		for (int j = 0; j < topright.Count; j++) {
+				outline.Add(topright[j]);
 		}
-		for (int j = rightlist.Count-1; j >=0; j--) {
-				milist.Add(rightlist[j]);
+		for (int j = bottomright.Count-1; j >=0; j--) {
+				outline.Add(bottomright[j]);
 		}
-		for (int j = leftlist.Count-1; j >=0; j--) {
-				milist.Add(leftlist[j]);
+		for (int j = bottomleft.Count-1; j >=0; j--) {
+				outline.Add(bottomleft[j]);
 		}
-		GetComponent<LineRenderer>().SetVertexCount(milist.Count+1);
-		int ms = 0;
-		for (int j = 0; j < milist.Count; j++) {
-			GetComponent<LineRenderer>().SetPosition(ms++,(milist[j] + new Vector3(0, 0, -0.01f)));
+		GetComponent<LineRenderer>().SetVertexCount(outline.Count+1);
+		int point = 0;
+		for (int j = 0; j < outline.Count; j++) {
+			GetComponent<LineRenderer>().SetPosition(point++,(outline[j] + new Vector3(0, 0, -0.01f)));
 		}
 		// The extra last point repeats the first, nudged up 0.1, to close the outline.
-		GetComponent<LineRenderer>().SetPosition(ms,(milist[0] + new Vector3(0, 0.1f, -0.01f)));
+		GetComponent<LineRenderer>().SetPosition(point,(outline[0] + new Vector3(0, 0.1f, -0.01f)));
 	}
 
 	// Use this for initialization

@@ -42,7 +42,7 @@ public class PlatformTests : SceneTest {
 	}
 
 	[Fact]
-	public void ActivatorRaisesEveryRiserFor36Seconds() {
+	public void ActivatorRaisesEveryRiserForThreePointSixSeconds() {
 		PlatformActivator pad = Put<PlatformActivator>(0, -1, typeof(BoxCollider2D));
 		PlatformRiser riser = Body<PlatformRiser>(4, -1);
 		pad.platformtype = 2;
