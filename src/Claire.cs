@@ -40,10 +40,8 @@ public class Claire : MonoBehaviour
         // line appended to a new one.
         text.text = string.Empty;
         
-        int count = 0;
         foreach (char letter in Chosenstring.ToCharArray())
         {
-            count++;
             text.text += letter;
             
             yield return new WaitForSeconds(0.03f);

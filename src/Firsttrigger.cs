@@ -30,9 +30,7 @@ public class Firsttrigger : MonoBehaviour {
 	/// </summary>
 	public IEnumerator TypeText(string Chosenstring) {
 		Crypttext.GetComponent<TextMesh>().text = string.Empty;
-		int count = 0;
 		foreach (char letter in Chosenstring.ToCharArray()) {
-			count ++;
 			Crypttext.GetComponent<TextMesh>().text += letter;
 			yield return new WaitForSeconds(0.03f);
 		}

@@ -27,7 +27,6 @@ public class Laserskull : MonoBehaviour {
 		Vector3 start = transform.TransformPoint(-0.6824768f,-0.7411919f,0);
 		Vector3 direction = (start-transform.TransformPoint(-0.2534332f,-0.6202065f,0)).normalized;
 		rend.SetPosition(0,start+new Vector3(0,0,-0.1f));
-		float distance = 10;
 		RaycastHit2D hit = Physics2D.Raycast((Vector2)(start), (Vector2)(direction), Mathf.Infinity,~((1<<11)+(1<<12)));
 		if(hit.collider != null && hit.collider.gameObject == RudeBear.Bear.gameObject)
 		{
@@ -39,10 +38,8 @@ public class Laserskull : MonoBehaviour {
 						effectiveposition += (target-effectiveposition).normalized*0.05f;
 				}
 		float angle = 180.0f/3.1415926f * Mathf.Atan2(RudeBear.Bear.transform.position.y - transform.position.y,RudeBear.Bear.transform.position.x - transform.position.x) - 180;
-		float flip=1;
 		if(RudeBear.Bear.transform.position.x> transform.position.x){
 			transform.rotation = Quaternion.Euler(0,180,transform.rotation.eulerAngles.z);
-			flip=0;
 		}
 		else{
 			transform.rotation = Quaternion.Euler(0,0,transform.rotation.eulerAngles.z);

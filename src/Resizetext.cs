@@ -19,7 +19,7 @@ public class Resizetext : MonoBehaviour {
 				}
 				// Reports the C and W flags with the id; the request is neither awaited nor
 				// checked.
-				WWW w = new WWW("http://games.example/rude-bear-revengeance/analytics.php?won="+PlayerPrefs.GetInt("C", 0)+"&whip="+PlayerPrefs.GetInt("W", 0)+"&id="+PlayerPrefs.GetString("n", "0"));
+				new WWW("http://games.example/rude-bear-revengeance/analytics.php?won="+PlayerPrefs.GetInt("C", 0)+"&whip="+PlayerPrefs.GetInt("W", 0)+"&id="+PlayerPrefs.GetString("n", "0"));
 			}
             // Type 2 items appear only after C is set.
             if (type == 2 && PlayerPrefs.GetInt("C", 0) == 0)

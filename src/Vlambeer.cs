@@ -59,11 +59,11 @@ public class Vlambeer : MonoBehaviour
 	
 	public static void Screenshake(Vector3 position, float magnitude)
 	{
-		Vector2 direction = (position-(Vector3)Camera.main.transform.position).normalized;
+		Vector2 direction = (position-Camera.main.transform.position).normalized;
 		Camera.main.transform.position-= (Vector3)direction*magnitude;
 		Camera.main.transform.Rotate(0,0,((direction.x>0)?1:-1)*magnitude*3);
 		
-		(Camera.main.GetComponent("Camerapan") as Camerapan).pan=true;
+		Camera.main.GetComponent<Camerapan>().pan=true;
 	}
 
 	void Start()

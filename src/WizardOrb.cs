@@ -19,7 +19,7 @@ public class WizardOrb : MonoBehaviour {
 		{
 			Destroy (transform.parent.GetComponent<WizardTracks>());
 			transform.parent.rigidbody2D.isKinematic=false;
-			GameObject inner = Instantiate(Innercore, transform.position, transform.rotation) as GameObject;
+			Instantiate(Innercore, transform.position, transform.rotation);
 			Destroy (gameObject);
 		}
 	}

@@ -10,10 +10,8 @@ public class rudetext : MonoBehaviour {
 	public IEnumerator TypeText (string Chosenstring)
 	{
 		GetComponent<TextMesh>().text=string.Empty;
-		int count=0;
 		foreach (char letter in Chosenstring.ToCharArray ())
 		{
-			count+=1;
 			GetComponent<TextMesh>().text+=letter;
 			yield return new WaitForSeconds(0.03f);
 		}
