@@ -180,7 +180,7 @@ public class HazardTests : SceneTest {
 		Assert.Equal(0.2f * (new Vector2(0, 200) - (Vector2)at), Bear.rigidbody2D.velocity);
 		EngineHost.Trigger(wind.gameObject, crate.gameObject, "Stay");
 		Step();
-		Assert.Equal(20 * 14 * 0.02f, crate.rigidbody2D.velocity.y, 3);
+		Assert.Equal(20 * 14 * Time.fixedDeltaTime, crate.rigidbody2D.velocity.y, 3);
 	}
 
 	[Fact]
